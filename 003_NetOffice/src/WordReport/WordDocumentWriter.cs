@@ -179,21 +179,21 @@ namespace WordReport
 		{
 			// JPEG is the fallback for any format not listed; Exif is mapped to WMF.
 			ImageKind kind = ImageKind.JPEG;
-			if (format == System.Drawing.Imaging.ImageFormat.Bmp)
+			if (System.Drawing.Imaging.ImageFormat.Bmp.Equals(format))
 				kind = ImageKind.BMP;
-			else if (format == System.Drawing.Imaging.ImageFormat.Emf)
+			else if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format))
 				kind = ImageKind.EMF;
-			else if (format == System.Drawing.Imaging.ImageFormat.Exif)
+			else if (System.Drawing.Imaging.ImageFormat.Exif.Equals(format))
 				kind = ImageKind.WMF;
-			else if (format == System.Drawing.Imaging.ImageFormat.Gif)
+			else if (System.Drawing.Imaging.ImageFormat.Gif.Equals(format))
 				kind = ImageKind.GIF;
-			else if (format == System.Drawing.Imaging.ImageFormat.Icon)
+			else if (System.Drawing.Imaging.ImageFormat.Icon.Equals(format))
 				kind = ImageKind.ICON;
-			else if (format == System.Drawing.Imaging.ImageFormat.Png)
+			else if (System.Drawing.Imaging.ImageFormat.Png.Equals(format))
 				kind = ImageKind.PNG;
-			else if (format == System.Drawing.Imaging.ImageFormat.Tiff)
+			else if (System.Drawing.Imaging.ImageFormat.Tiff.Equals(format))
 				kind = ImageKind.TIFF;
-			else if (format == System.Drawing.Imaging.ImageFormat.Wmf)
+			else if (System.Drawing.Imaging.ImageFormat.Wmf.Equals(format))
 				kind = ImageKind.WMF;
 			return kind;
 		}
@@ -406,6 +406,7 @@ namespace WordReport
 			// Only the first run of the header's first paragraph is rewritten, so calling this
 			// again replaces the name instead of appending.
 			XWPFHeader header = document.CreateHeaderFooterPolicy().GetDefaultHeader();
+			if (null == header) header = document.CreateHeaderFooterPolicy().CreateHeader(ST_HdrFtr.@default);
 			XWPFParagraph paragraph = header.GetParagraphArray(0);
 			if (null == paragraph)
 			{
@@ -592,13 +593,14 @@ namespace WordReport
 				data.uri = "http://schemas.openxmlformats.org/drawingml/2006/picture";
 
 				xmlobj.XmlDocument x = new xmlobj.XmlDocument();
-				// The picture markup is first parsed only to check it is well formed; if parsing
-				// throws, no pic element is added and the inline keeps only its extent and
+				// The picture markup is parsed and only its pic element goes into the graphic data,
+				// which already is the graphic and graphicData around it; if parsing throws, no pic
+				// element is added and the inline keeps only its extent and
 				// properties.
 				try
 				{
 					x.LoadXml(picXml);
-					data.AddPicElement(picXml);
+					data.AddPicElement(x.DocumentElement.FirstChild.InnerXml);
 				}
 				catch (xmlobj.XmlException) { }
 				NPOI.OpenXmlFormats.Dml.WordProcessing.CT_PositiveSize2D extent = inline.AddNewExtent();

@@ -20,8 +20,8 @@ namespace WorkbookStyling
         /// </summary>
         List<CellSelection.CellSelectionModel> 
             styleGroups = new List<CellSelection.CellSelectionModel>();
-        amhJOKRUfHQCED5NeG.CellFormat 
-            defaultFormat = new amhJOKRUfHQCED5NeG.CellFormat();
+        CellFormats.CellFormat 
+            defaultFormat = new CellFormats.CellFormat();
         /// <summary>
         /// Positions in styleGroups of the groups edits act on; when empty, only the last group is
         /// edited.
@@ -97,8 +97,8 @@ namespace WorkbookStyling
             // Groups with equal formats share one created style, and equal fonts share one created
             // font, which keeps down the styles and fonts added to the workbook. This depends on
             // the equality and hash code of the format and font types.
-            Dictionary<amhJOKRUfHQCED5NeG.CellFormat, NPOI.SS.UserModel.ICellStyle>
-                styleTable = new Dictionary<amhJOKRUfHQCED5NeG.CellFormat, NPOI.SS.UserModel.ICellStyle>();
+            Dictionary<CellFormats.CellFormat, NPOI.SS.UserModel.ICellStyle>
+                styleTable = new Dictionary<CellFormats.CellFormat, NPOI.SS.UserModel.ICellStyle>();
             Dictionary<FontStyles.FontSettings, NPOI.SS.UserModel.IFont>
                 fontTable = new Dictionary<FontStyles.FontSettings, NPOI.SS.UserModel.IFont>();
             foreach (CellSelection.CellSelectionModel i in styleGroups)
@@ -251,7 +251,7 @@ namespace WorkbookStyling
             {
                 // Every setter below changes format objects shared by reference; the changes reach
                 // the workbook only through ApplyStyles.
-                style.Format.Font.aQiVImngr(bold);
+                style.Format.Font.IsBold = bold;
             }
         }
 
@@ -284,7 +284,7 @@ namespace WorkbookStyling
         {
             foreach (CellSelection.CellSelectionModel i in GetSelectedGroups())
             {
-                amhJOKRUfHQCED5NeG.CellFormat j = i.Format;
+                CellFormats.CellFormat j = i.Format;
                 j.VerticalAlignment = vertical;
                 j.Alignment = horizontal;
             }
@@ -344,7 +344,7 @@ namespace WorkbookStyling
         /// 设置边框
         /// </summary>
         static void ApplyBorders(
-            amhJOKRUfHQCED5NeG.CellFormat format,
+            CellFormats.CellFormat format,
             BorderModels.BorderSet border,
             NPOI.SS.UserModel.BorderStyle style,
             short color)
@@ -361,7 +361,7 @@ namespace WorkbookStyling
             // Sides whose flag is false keep the border style they already have.
             format.BorderLeft = border.Left ? style : format.BorderLeft;
             format.BorderRight = border.Top ? style : format.BorderRight;
-            format.u6fcowJLLT(border.Right ? style : format.BorderTop);
+            format.BorderTop = border.Right ? style : format.BorderTop;
             format.BorderBottom = border.Bottom ? style : format.BorderBottom;
         }
 
@@ -390,7 +390,7 @@ namespace WorkbookStyling
             // ---------- 生成一个新的样式信息
             CellSelection.CellSelectionModel currentStyleValue
                 = GetSelectedGroups().Last();
-            amhJOKRUfHQCED5NeG.CellFormat newStyle
+            CellFormats.CellFormat newStyle
                 = currentStyleValue.Format;
 
             // The removed group's cells are not carried over; only the cells of cellRange are put

@@ -1,0 +1,24 @@
+using System;
+
+namespace Examples
+{
+    /// <summary>
+    /// One short example a library, chosen by the first argument.
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static int Main(string[] args)
+        {
+            string which = args.Length > 0 ? args[0] : "";
+            string[] rest = args.Length > 1 ? System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(args, 1)) : new string[0];
+            switch (which)
+            {
+                case "netoffice": return NetOfficeExample.Run(rest);
+                default:
+                    Console.WriteLine("usage: Examples.exe netoffice [folder]");
+                    return 2;
+            }
+        }
+    }
+}
