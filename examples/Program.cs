@@ -15,8 +15,9 @@ namespace Examples
             switch (which)
             {
                 case "netoffice": return NetOfficeExample.Run(rest);
+                case "pelvizo": return PelviZoExample.Run(rest);
                 default:
-                    Console.WriteLine("usage: Examples.exe netoffice [folder]");
+                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo [folder]");
                     return 2;
             }
         }

@@ -4,7 +4,7 @@ using System.IO;
 namespace Tests
 {
     /// <summary>A fresh folder a test writes into, removed afterwards.</summary>
-    sealed class TempDir : IDisposable
+    public sealed class TempDir : IDisposable
     {
         public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
 

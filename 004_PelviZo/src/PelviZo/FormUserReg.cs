@@ -219,6 +219,7 @@ namespace PelviZo
             this.buttonCancel.TabIndex = 8;
             this.buttonCancel.Text = "取消";
             this.buttonCancel.UseVisualStyleBackColor = true;
+            this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             // 
             // labelExpire
             // 

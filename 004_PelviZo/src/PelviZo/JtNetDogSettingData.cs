@@ -38,7 +38,7 @@ namespace PelviZo
 
         //登录模式
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private ELoginMode eLoginMode;
+        private ELoginMode eLoginMode = ELoginMode.eNull;
         //过期错误提示
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private string strDayDataPrompt;

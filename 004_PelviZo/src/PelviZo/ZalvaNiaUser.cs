@@ -48,7 +48,7 @@ namespace PelviZo
                     try
                     {
                         System.Net.IPAddress[] ips = System.Net.Dns.GetHostAddresses(JtNetDogSettingData.GetInstance().ServerName);
-                        JtNetDogSettingData.GetInstance().ServerIP = ips[1].ToString();
+                        JtNetDogSettingData.GetInstance().ServerIP = ips[0].ToString();
                     }
                     catch (System.Exception error)
                     {

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using PelviZo;
+
+namespace Examples
+{
+    /// <summary>
+    /// The licence settings dialog, a dongle start, the report lines and the about views of PelviZo.
+    /// The dialogs wait for the user.
+    /// </summary>
+    static class PelviZoExample
+    {
+        // A factory whose dog is the base one: no dongle, so its check fails.
+        class NoDongleFactory : JtDogNetCreateFactorybase
+        {
+            public override JtDogNetBase CreateDogNet(ELockType type, int id, string name, ELoginMode mode, string server, string ip, int formType)
+            {
+                return new JtDogNetBase();
+            }
+        }
+
+        public static int Run(string[] args)
+        {
+            string appData = Path.GetFullPath(args.Length > 0 ? args[0] : "pelvizo-data");
+            Directory.CreateDirectory(appData);
+            // The product's INI beside the install folder: the data folder and the licence report.
+            string ini = IniPath();
+            File.WriteAllText(ini, "[JtWebSiteConfig]\nAppData=" + appData + "\n[LicenseInfo]\nModelName=诊断工具\nTimeLeft=305\nWebSite=https://www.example.com\nLanguage=中文\n");
+            Console.WriteLine("INI: " + ini);
+
+            bool keep = ZalvaNiaUser.ShowSetLicense(true);
+            Console.WriteLine("ShowSetLicense: " + keep + ", mode " + JtNetDogSettingData.GetInstance().LoginMode);
+            Console.WriteLine(File.ReadAllText(JtNetDogSettingData.GetXmlPath()));
+
+            Console.WriteLine("StartDog with no factory: " + ZalvaNiaUser.StartDog(25, ELockType.eSenSe));
+            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new NoDongleFactory());
+            Console.WriteLine("status before " + ZalvaNiaUser.GetStatus() + ", lock " + ZalvaNiaUser.GetLockType());
+            Console.WriteLine("StartDog: " + ZalvaNiaUser.StartDog(25, ELockType.eSenSe) + ", " + ZalvaNiaUser.GetExpirationDays());
+            Console.WriteLine("status after " + ZalvaNiaUser.GetStatus() + ", lock " + ZalvaNiaUser.GetLockType());
+
+            ZalvaNiaUser.PrintJtSoftData(line => Console.WriteLine("report: " + line));
+            JtPrintHandler native = line => Console.WriteLine("report (pointer): " + line);
+            ZalvaNiaUser.PrintJtSoftData(Marshal.GetFunctionPointerForDelegate(native));
+            GC.KeepAlive(native);
+
+            ActivelockLicense.strAuthorizationText = "试用授权";
+            ZalvaNiaUser.JtSoftWareAbout();
+            ZalvaNiaUser.ActiveAboutLicense();
+            return 0;
+        }
+
+        static string IniPath()
+        {
+            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(ZalvaNiaUser).Assembly.Location));
+            return Path.Combine(dir.Parent.Parent.FullName, "JtConfig.ini");
+        }
+    }
+}
