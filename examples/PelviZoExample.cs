@@ -50,6 +50,31 @@ namespace Examples
             return 0;
         }
 
+        /// <summary>
+        /// The web (360) login against the licence-server stand-in on loopback, which refuses.
+        /// </summary>
+        public static int RunLogin(string[] args)
+        {
+            string appData = Path.GetFullPath(args.Length > 0 ? args[0] : "pelvizo-data");
+            Directory.CreateDirectory(appData);
+            File.WriteAllText(IniPath(), "[JtWebSiteConfig]\nAppData=" + appData + "\n");
+            using (var server = new Stubs.LicenseServer())
+            {
+                JtNetDogSettingData.GetInstance().Jt360Server = server.Address;
+                JtNetDogSettingData.Save();
+                Console.WriteLine("licence server stand-in at " + server.Address);
+
+                Console.WriteLine("ShowLogin360Dlg: " + Jt360DogNet.ShowLogin360Dlg(25));
+                Console.WriteLine("StartDog(eJt360): " + ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true)
+                    + ", " + ZalvaNiaUser.GetExpirationDays());
+                Console.WriteLine("Login: '" + JtWebDogNet.JtOperate.Login("13800000000", "pw", "25") + "', Expire: '"
+                    + JtWebDogNet.JtOperate.Expire("token", "25") + "', node: " + JtWebDogNet.JtOperate.GetNodeInfo("token", "25"));
+                foreach (string request in server.TakeRequests()) Console.WriteLine("server got: " + request);
+                Console.WriteLine(File.ReadAllText(JtNetDogSettingData.GetXmlPath()));
+            }
+            return 0;
+        }
+
         static string IniPath()
         {
             var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(ZalvaNiaUser).Assembly.Location));

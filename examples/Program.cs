@@ -16,8 +16,9 @@ namespace Examples
             {
                 case "netoffice": return NetOfficeExample.Run(rest);
                 case "pelvizo": return PelviZoExample.Run(rest);
+                case "pelvizo-login": return PelviZoExample.RunLogin(rest);
                 default:
-                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo [folder]");
+                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login [folder]");
                     return 2;
             }
         }

@@ -9,7 +9,8 @@ namespace JtWebDogNet
 {
     public class JtOperate
     {
-        private static String m_url = "http://*.com";
+        //360服务器地址，来自设置的Jt360Server
+        private static String m_url { get { return PelviZo.JtNetDogSettingData.GetJt360Server(); } }
         public static String Login(String strAccount, String strPassword, String strProductCode)
         {
             if (String.IsNullOrEmpty(strAccount) || String.IsNullOrEmpty(strPassword))
@@ -19,7 +20,7 @@ namespace JtWebDogNet
 
             strPassword = Md5Helper.Encrypt(strPassword, 32).ToLower();
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/Login?userName=" + strAccount + "&userPassword=" + strPassword + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/Login?userName=" + strAccount + "&userPassword=" + strPassword + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "GET");
             if (String.IsNullOrEmpty(strText))
             {
@@ -53,7 +54,7 @@ namespace JtWebDogNet
             }
             strPassword = Md5Helper.Encrypt(strPassword, 32).ToLower();
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/Register?userName=" + strAccount + "&userPassword=" + strPassword + "&yzCode=" + strYzCode;
+            String strUr = m_url + "/PprdDog/Register?userName=" + strAccount + "&userPassword=" + strPassword + "&yzCode=" + strYzCode;
 
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "GET");
             if (String.IsNullOrEmpty(strText))
@@ -79,7 +80,7 @@ namespace JtWebDogNet
                 return "";
             }
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/VerificationCode?targetNum=" + strTargetNum + "&type=" + strType;
+            String strUr = m_url + "/PprdDog/VerificationCode?targetNum=" + strTargetNum + "&type=" + strType;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "GET");
             if (String.IsNullOrEmpty(strText))
             {
@@ -100,7 +101,7 @@ namespace JtWebDogNet
             }
             strPassword = Md5Helper.Encrypt(strPassword, 32).ToLower();
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/ModifyPassword?userName=" + strAccount + "&userPassword=" + strPassword + "&yzCode=" + strYzCode;
+            String strUr = m_url + "/PprdDog/ModifyPassword?userName=" + strAccount + "&userPassword=" + strPassword + "&yzCode=" + strYzCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "GET");
             if (String.IsNullOrEmpty(strText))
             {
@@ -125,7 +126,7 @@ namespace JtWebDogNet
                 return "";
             }
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/Modular?token=" + strToken + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/Modular?token=" + strToken + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "POST");
 
             if (String.IsNullOrEmpty(strText))
@@ -156,7 +157,7 @@ namespace JtWebDogNet
             {
                 return "";
             }
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/ExpireTS?token=" + strToken + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/ExpireTS?token=" + strToken + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "POST");
             if (String.IsNullOrEmpty(strText))
             {
@@ -186,7 +187,7 @@ namespace JtWebDogNet
             {
                 return;
             }
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/Exist?token=" + strToken + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/Exist?token=" + strToken + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "POST");
             if (String.IsNullOrEmpty(strText))
             {
@@ -205,7 +206,7 @@ namespace JtWebDogNet
                 return "";
             }
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/QueryAlive?token=" + strToken + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/QueryAlive?token=" + strToken + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "POST");
             if (String.IsNullOrEmpty(strText))
             {
@@ -236,7 +237,7 @@ namespace JtWebDogNet
                 return "";
             }
 
-            String strUr = "http://203.0.113.10:8081" + m_url + "/PprdDog/QueryAlive?token=" + strToken + "&productCode=" + strProductCode;
+            String strUr = m_url + "/PprdDog/QueryAlive?token=" + strToken + "&productCode=" + strProductCode;
             String strText = HttpCilentManager.InvokeWebapi_HttpWebRequest(strUr, "POST");
             if (String.IsNullOrEmpty(strText))
             {
@@ -258,7 +259,7 @@ namespace JtWebDogNet
 
         public static String UpLoadFile(String strFilePath, String strToken, String strProductCode)
         {
-            String strUrl = "http://203.0.113.10:8081" + m_url + "/PprdDog/UploadFile?token=" + strToken + "&productCode=" + strProductCode;
+            String strUrl = m_url + "/PprdDog/UploadFile?token=" + strToken + "&productCode=" + strProductCode;
             HttpCilentManager.UpLoadFile(strUrl, strFilePath);
             return "";
         }
@@ -266,7 +267,7 @@ namespace JtWebDogNet
         public static String DownLoadFile(String strFilePath, String strToken, String strProductCode)
         {
             String strFileName = strFilePath.Substring(strFilePath.LastIndexOf("\\", StringComparison.Ordinal) + 1);
-            String strUrl = "http://203.0.113.10:8081" + m_url + "/PprdDog/DownFile?token=" + strToken + "&productCode=" + strProductCode + "&fileName=" + strFileName;
+            String strUrl = m_url + "/PprdDog/DownFile?token=" + strToken + "&productCode=" + strProductCode + "&fileName=" + strFileName;
             HttpCilentManager.DownLoadFile(strUrl, strFilePath);
             return "";
         }

@@ -62,7 +62,7 @@ namespace PelviZo
 
         //360账户Token
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private string sJt360Token;
+        private string sJt360Token = "";
         //360账户登录名
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private string sJt360Account;
@@ -184,6 +184,15 @@ namespace PelviZo
             get { return sJt360AutoLogin; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { sJt360AutoLogin = value; }
+        }
+
+        //360  服务器
+        public string Jt360Server
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return sJt360Server; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { sJt360Server = value; }
         }
 
         //360  服务器

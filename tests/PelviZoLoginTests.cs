@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Windows.Forms;
+using JtWebDogNet;
+using Microsoft.Win32;
+using PelviZo;
+using Stubs;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("PelviZo")]
+    public class PelviZoLoginTests : IDisposable
+    {
+        readonly LicenseServer server = new LicenseServer();
+        static readonly string Yes = StringResources.Decoder.GetString(0);
+
+        public PelviZoLoginTests()
+        {
+            Registry.CurrentUser.CreateSubKey("Software").Close();     // as on Windows
+            PelviZoFixture.Restart();
+            File.Delete(JtNetDogSettingData.GetXmlPath());
+            PelviZoFixture.Restart();
+            JtNetDogSettingData.GetInstance().Jt360Server = server.Address;
+            JtNetDogSettingData.Save();
+        }
+
+        public void Dispose() { server.Dispose(); }
+
+        static void Click(Control control, string handler)
+        {
+            MethodInfo on = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (control is LinkLabel link)
+                on = typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+            on.Invoke(control, new object[] { control is LinkLabel l ? new LinkLabelLinkClickedEventArgs(l.Links[0]) : EventArgs.Empty });
+        }
+
+        [Fact]
+        public void LoginDialogIsRefusedAndSavesTheAccountOnClose()
+        {
+            JtNetDogSettingData settings = JtNetDogSettingData.GetInstance();
+            settings.Jt360Account = "stored";
+            settings.Jt360Password = DESEncrypt.Encrypt("secret");
+            settings.Jt360KeepPassword = Yes;
+            JtNetDogSettingData.Save();
+
+            string account = null, password = null, status = null;
+            bool keep = false, stays = false;
+            int result = -1;
+            var shown = ModalCloser.Run(() => result = Jt360DogNet.ShowLogin360Dlg(25), f =>
+            {
+                account = ModalCloser.Find<TextBox>(f, "#822").Text;
+                password = ModalCloser.Find<TextBox>(f, "#900").Text;
+                keep = ModalCloser.Find<CheckBox>(f, "#980").Checked;
+                ModalCloser.Find<TextBox>(f, "#822").Text = "";
+                ModalCloser.Find<Button>(f, "#952").PerformClick();            // empty account
+                ModalCloser.Find<TextBox>(f, "#822").Text = "13800000000";
+                ModalCloser.Find<TextBox>(f, "#900").Text = "pass";
+                ModalCloser.Find<Button>(f, "#952").PerformClick();            // refused
+                stays = f.Visible;
+                status = ModalCloser.Find<Button>(f, "#952").Text;
+                ModalCloser.Find<CheckBox>(f, "#980").Checked = false;
+                f.Close();
+            }, DialogResult.OK);
+            Assert.Equal("stored", account);
+            Assert.Equal("secret", password);
+            Assert.True(keep);
+            Assert.True(stays);
+            Assert.Equal(StringResources.Decoder.GetString(726), status);     // still "log in"
+            Assert.Equal(3, shown.Count);                                       // the dialog and two failures
+            Assert.Equal(0, result);
+            Assert.Equal(-1, ZalvaNiaUser.GetStatus());                        // no dog started
+            string login = server.TakeRequests().Single(r => r.Contains("/PprdDog/Login"));
+            Assert.Contains("userName=13800000000", login);
+            Assert.Contains("userPassword=" + Md5Helper.Encrypt("pass", 32), login);
+
+            PelviZoFixture.Restart();
+            settings = JtNetDogSettingData.GetInstance();
+            Assert.Equal("13800000000", settings.Jt360Account);
+            Assert.Equal("pass", DESEncrypt.Decrypt(settings.Jt360Password));
+            Assert.NotEqual(Yes, settings.Jt360KeepPassword);
+            Assert.Equal("", settings.Jt360Token);
+        }
+
+        [Fact]
+        public void LoginDialogLinksLogoutAndAutoLogin()
+        {
+            JtNetDogSettingData.GetInstance().Jt360Token = "stored-token";      // shown as logged in
+            string registerTitle = null, registerAccount = null, modifyTitle = null, modifyAccount = null;
+            bool logoutEnabledBefore = false, loginEnabledAfter = false, keepLocked = false;
+            var shown = ModalCloser.Run(() => JtOperate.LoginByShowDlg("25", "stored-token", true, out string token), f =>
+            {
+                if (f is PelviZo.Jt360.JtRegisterDlg dlg)
+                {
+                    if (registerTitle == null)
+                    {
+                        registerTitle = dlg.Text;
+                        registerAccount = ModalCloser.Find<TextBox>(dlg, "textAccount").Text;
+                        ModalCloser.Find<TextBox>(dlg, "textAccount").Text = "13800000000";
+                        ModalCloser.Find<Button>(dlg, "buttonSendCode").PerformClick();
+                        ModalCloser.Find<TextBox>(dlg, "textPassword").Text = "pw";
+                        ModalCloser.Find<TextBox>(dlg, "textCode").Text = "1234";
+                        ModalCloser.Find<Button>(dlg, "buttonOK").PerformClick();
+                    }
+                    else
+                    {
+                        modifyTitle = dlg.Text;
+                        modifyAccount = ModalCloser.Find<TextBox>(dlg, "textAccount").Text;
+                        ModalCloser.Find<TextBox>(dlg, "textPassword").Text = "pw2";
+                        ModalCloser.Find<TextBox>(dlg, "textCode").Text = "1234";
+                        ModalCloser.Find<Button>(dlg, "buttonOK").PerformClick();
+                    }
+                    ModalCloser.Find<Button>(dlg, "buttonCancel").PerformClick();
+                    return;
+                }
+                logoutEnabledBefore = ModalCloser.Find<Button>(f, "#1298").Enabled;
+                Click(ModalCloser.Find<Button>(f, "#1298"), "logout");
+                loginEnabledAfter = ModalCloser.Find<Button>(f, "#952").Enabled;
+                ModalCloser.Find<TextBox>(f, "#822").Text = "13800000000";
+                Click(ModalCloser.Find<LinkLabel>(f, "#1050"), "register");
+                Click(ModalCloser.Find<LinkLabel>(f, "#1116"), "modify");
+                Click(ModalCloser.Find<CheckBox>(f, "#674"), "auto login");
+                keepLocked = ModalCloser.Find<CheckBox>(f, "#980").Checked && !ModalCloser.Find<CheckBox>(f, "#980").Enabled;
+                f.Close();
+            }, DialogResult.OK);
+            Assert.True(logoutEnabledBefore);
+            Assert.True(loginEnabledAfter);
+            Assert.Equal("注册账户", registerTitle);
+            Assert.Equal("", registerAccount);
+            Assert.Equal("修改密码", modifyTitle);
+            Assert.Equal("13800000000", modifyAccount);
+            Assert.True(keepLocked);
+            Assert.Equal(6, shown.Count);      // login, register + 2 refusals, modify + 1 refusal
+            string[] requests = server.TakeRequests();
+            Assert.Contains(requests, r => r.StartsWith("POST /PprdDog/Exist?token=stored-token"));
+            Assert.Contains(requests, r => r.StartsWith("GET /PprdDog/VerificationCode?targetNum=13800000000&type=0"));
+            Assert.Contains(requests, r => r.StartsWith("GET /PprdDog/Register?userName=13800000000") && r.Contains("yzCode=1234"));
+            Assert.Contains(requests, r => r.StartsWith("GET /PprdDog/ModifyPassword?userName=13800000000") && r.Contains("yzCode=1234"));
+            PelviZoFixture.Restart();
+            Assert.Equal("", JtNetDogSettingData.GetInstance().Jt360Token);
+            Assert.Equal(Yes, JtNetDogSettingData.GetInstance().Jt360AutoLogin);
+        }
+
+        [Fact]
+        public void Jt360StartAsksForALoginAndFailsWhenRefused()
+        {
+            bool started = true;
+            var shown = ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true), f => f.Close());
+            Assert.Single(shown);                                               // the login dialog
+            Assert.False(started);
+            Assert.Equal(ELockType.eJt360, ZalvaNiaUser.GetLockType());
+            Assert.Equal(-1, ZalvaNiaUser.GetStatus());
+            Assert.Equal("StartCheck错误，当前状态-1", ZalvaNiaUser.GetExpirationDays());
+
+            Assert.Empty(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360)));
+            Assert.False(started);                                              // no token, no login asked
+        }
+
+        [Fact]
+        public void EveryCallIsRefusedByTheServer()
+        {
+            Assert.Equal("", JtOperate.Login("13800000000", "pw", "25"));
+            Assert.Equal("", JtOperate.Login("", "pw", "25"));                 // not sent
+            Assert.Equal("refused", JtOperate.Register("13800000000", "pw", "1234"));
+            Assert.Equal("refused", JtOperate.VerificationCode("13800000000", "0"));
+            Assert.Equal("refused", JtOperate.ModifyPassword("13800000000", "pw", "1234"));
+            Assert.Equal("", JtOperate.Modular("token", "25"));
+            Assert.Equal("", JtOperate.Expire("token", "25"));
+            JtOperate.Exist("token", "25");
+            Assert.Equal("", JtOperate.Alive("token", "25"));
+            Assert.Equal("err_param", JtOperate.GetNodeInfo("token", "25"));
+            Assert.Equal(9, server.TakeRequests().Length);
+
+            using (var dir = new TempDir())
+            {
+                File.WriteAllText(dir.File("up.txt"), "0123456789");
+                Assert.Equal("", JtOperate.UpLoadFile(dir.File("up.txt"), "token", "25"));
+                string upload = server.TakeRequests().Single();
+                Assert.StartsWith("POST /PprdDog/UploadFile?token=token&productCode=25", upload);
+                Assert.Contains("bytes=", upload);
+                var refused = Assert.Throws<WebException>(() => JtOperate.DownLoadFile(dir.Path + @"\down.txt", "token", "25"));
+                Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)refused.Response).StatusCode);
+                Assert.Contains("fileName=down.txt", server.TakeRequests().Single());
+            }
+
+            server.Dispose();                                                   // the server down
+            Assert.Equal("", JtOperate.Login("13800000000", "pw", "25"));
+            Assert.Equal("err_param", JtOperate.GetNodeInfo("token", "25"));
+        }
+    }
+}
