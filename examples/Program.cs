@@ -17,8 +17,9 @@ namespace Examples
                 case "netoffice": return NetOfficeExample.Run(rest);
                 case "pelvizo": return PelviZoExample.Run(rest);
                 case "pelvizo-login": return PelviZoExample.RunLogin(rest);
+                case "jtdongle": return JTDongleExample.Run(rest);
                 default:
-                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login [folder]");
+                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login|jtdongle [folder]");
                     return 2;
             }
         }

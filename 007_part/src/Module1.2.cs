@@ -127,7 +127,7 @@ internal partial class Module1
 
         if (pStr != null)
         {
-            wcscpy_s(strSheetName, 2U, pStr);
+            CopyToPathBuffer((WidePathBuffer*)strSheetName, pStr);
         }
 
         return result;

@@ -28,7 +28,7 @@ internal partial class Module1
     }
     internal static unsafe void NetWord_WriteText(CNetWordOperate *t, char *strText, CNetWordOperate.WdParagraphAlignment wdPA)
     {
-        GetWordOperate((WordOperateRoot*)t).WriteText(wchar_t_ToString(strText), wdPA);
+        GetWordOperate((WordOperateRoot*)t).WriteText(wchar_t_ToString(strText), (NetOffice.WdParagraphAlignment)wdPA);
     }
     internal static unsafe void NetWord_Wrap(CNetWordOperate *t)
     {
@@ -44,7 +44,7 @@ internal partial class Module1
     }
     internal static unsafe void NetWord_WriteCellText(CNetWordOperate *t, int nRow, int nColumn, char *strText, CNetWordOperate.WdParagraphAlignment wdPA)
     {
-        GetWordOperate((WordOperateRoot*)t).WriteCellText(nRow, nColumn, wchar_t_ToString(strText), wdPA);
+        GetWordOperate((WordOperateRoot*)t).WriteCellText(nRow, nColumn, wchar_t_ToString(strText), (NetOffice.WdParagraphAlignment)wdPA);
     }
     internal static unsafe void NetWord_TableManyToOne(CNetWordOperate *t, int lSRowId, int lSColId, int lERowId, int lEColId)
     {

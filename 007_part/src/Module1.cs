@@ -6,6 +6,7 @@ using System.Security;
 internal partial class Module1
 {
     #region Methods
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void *p0);
@@ -13,9 +14,11 @@ internal partial class Module1
     /// Allocates raw unmanaged memory of the given byte count; CreateNetExcel and CreateNetWord
     /// rely on a null result when allocation fails.
     /// </summary>
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void *@new(uint p0);
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void DeleteArray(void *p0);
@@ -26,6 +29,7 @@ internal partial class Module1
     [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "WideCharToMultiByte", SetLastError = true), SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int WideCharToMultiByte(uint p0, uint p1, char *p2, int p3, sbyte *p4, int p5, sbyte *p6, int *p7);
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void *NewArray(uint p0);

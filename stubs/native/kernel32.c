@@ -128,3 +128,57 @@ int64_t WritePrivateProfileString(const char *section, const char *key, const ch
     free(text);
     return 1;
 }
+
+/* Code pages: the "ANSI" code page (0) and UTF-8 are both UTF-8 here; wide strings are UTF-16. */
+
+/* Converts UTF-16 to UTF-8. len -1: up to and with the terminator. outSize 0: only counts. */
+int WideCharToMultiByte(uint32_t codePage, uint32_t flags, const uint16_t *src, int len,
+                        char *out, int outSize, const char *defChar, int *usedDef)
+{
+    (void)codePage; (void)flags; (void)defChar;
+    if (usedDef) *usedDef = 0;
+    if (!src) return 0;
+    if (len < 0) { len = 0; while (src[len]) len++; len++; }
+    int n = 0;
+    for (int i = 0; i < len; i++) {
+        uint32_t c = src[i];
+        if (c >= 0xD800 && c < 0xDC00 && i + 1 < len && src[i + 1] >= 0xDC00 && src[i + 1] < 0xE000)
+            c = 0x10000 + ((c - 0xD800) << 10) + (src[++i] - 0xDC00);
+        char b[4];
+        int k;
+        if (c < 0x80) { b[0] = (char)c; k = 1; }
+        else if (c < 0x800) { b[0] = (char)(0xC0 | c >> 6); b[1] = (char)(0x80 | (c & 0x3F)); k = 2; }
+        else if (c < 0x10000) { b[0] = (char)(0xE0 | c >> 12); b[1] = (char)(0x80 | ((c >> 6) & 0x3F)); b[2] = (char)(0x80 | (c & 0x3F)); k = 3; }
+        else { b[0] = (char)(0xF0 | c >> 18); b[1] = (char)(0x80 | ((c >> 12) & 0x3F)); b[2] = (char)(0x80 | ((c >> 6) & 0x3F)); b[3] = (char)(0x80 | (c & 0x3F)); k = 4; }
+        if (outSize > 0) {
+            if (n + k > outSize) return 0;
+            for (int j = 0; j < k; j++) out[n + j] = b[j];
+        }
+        n += k;
+    }
+    return n;
+}
+
+/* Converts UTF-8 to UTF-16. len -1: up to and with the terminator. outSize 0: only counts. */
+int MultiByteToWideChar(uint32_t codePage, uint32_t flags, const char *src, int len, uint16_t *out, int outSize)
+{
+    (void)codePage; (void)flags;
+    if (!src) return 0;
+    const unsigned char *s = (const unsigned char *)src;
+    if (len < 0) len = (int)strlen(src) + 1;
+    int n = 0;
+    for (int i = 0; i < len;) {
+        uint32_t c = s[i++];
+        int extra = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
+        if (extra) c &= 0x3F >> extra;
+        while (extra-- > 0 && i < len) c = (c << 6) | (s[i++] & 0x3F);
+        int k = c >= 0x10000 ? 2 : 1;
+        if (outSize > 0) {
+            if (n + k > outSize) return 0;
+            if (k == 2) { c -= 0x10000; out[n] = (uint16_t)(0xD800 + (c >> 10)); out[n + 1] = (uint16_t)(0xDC00 + (c & 0x3FF)); }
+            else out[n] = (uint16_t)c;
+        }
+        n += k;
+    }
+    return n;
+}

@@ -21,7 +21,7 @@ namespace JTDongleCLRInterFace
             PelviZo.JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(null);
         }
 
-        public sealed override void Dispose()
+        public void Dispose()
         {
             this.Dispose(true);
             // There is no finalizer here, so this only suppresses one declared by a base class.
@@ -30,12 +30,15 @@ namespace JTDongleCLRInterFace
 
         public override unsafe PelviZo.JtDogNetBase CreateDogNet(PelviZo.ELockType eLocakType, int nSoftWareId, string strProductName, PelviZo.ELoginMode loginMode, string strServerName, string strIP, int timeOut)
         {
+            // The web (360) login is PelviZo's own dog, not the SDK's.
+            if (eLocakType == PelviZo.ELockType.eJt360)
+                return base.CreateDogNet(eLocakType, nSoftWareId, strProductName, loginMode, strServerName, strIP, timeOut);
             char* productName, serverName, iP;
             S1p1n.SSMaqenQcMc6jjS* vv = null;
             CClrCppDog pp = null;
-            productName = Module1.dr(strProductName);
-            serverName = Module1.dr(strServerName);
-            iP = Module1.dr(strIP);
+            productName = Module1.StringToWide(strProductName);
+            serverName = Module1.StringToWide(strServerName);
+            iP = Module1.StringToWide(strIP);
             // The three native strings are freed right after this call, so the native side must
             // copy them before returning rather than keep the pointers.
             vv = Module1.fz(Module1.fy(), eLocakType, nSoftWareId, productName, loginMode, serverName, iP, timeOut);

@@ -25,6 +25,16 @@ namespace JTDongleCLRInterFace
     {
         private static JtSoftPrintHandler printHandler;
 
+        /// <summary>
+        /// Starts the assembly resolver, which loads assemblies from HandlerClass.s_path (this
+        /// assembly's folder unless SetJtNetDll set another).
+        /// </summary>
+        public static void Run()
+        {
+            if (HandlerClass.s_path == null) HandlerClass.s_path = HandlerClass.GetBinPath();
+            Module1.Run();
+        }
+
         public static void JtSoftWareAbout()
         {
             ZalvaNiaUser.JtSoftWareAbout();
@@ -44,6 +54,13 @@ namespace JTDongleCLRInterFace
             // The cast keeps the underlying integer, so both ELockType enums must keep the same
             // member order.
             PelviZo.ELockType localType = (PelviZo.ELockType)lockType;
+            // The SDK's factory is created and registered once; after its Dispose, StartDog has
+            // no factory.
+            if (CClrDogFactory.g_single == null)
+            {
+                CClrDogFactory.g_single = new CClrDogFactory();
+                JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(CClrDogFactory.g_single);
+            }
             // The last argument is always false from this entry point.
             return ZalvaNiaUser.StartDog(nSoftId, localType, timeOut, false);
         }

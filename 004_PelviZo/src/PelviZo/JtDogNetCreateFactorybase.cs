@@ -51,7 +51,7 @@ namespace PelviZo
         //静态函数
         public static void SetNetDogCreateFactoryPtr(JtDogNetCreateFactorybase fc)
         {
-            g_FactoryPrt = fc;
+            g_FactoryPrt = fc ?? new JtDogNetCreateFactorybase();//清除时恢复为不创建锁的工厂
         }
 
         static JtDogNetCreateFactorybase()
