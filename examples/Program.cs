@@ -18,8 +18,9 @@ namespace Examples
                 case "pelvizo": return PelviZoExample.Run(rest);
                 case "pelvizo-login": return PelviZoExample.RunLogin(rest);
                 case "jtdongle": return JTDongleExample.Run(rest);
+                case "backup": return BackupExample.Run(rest);
                 default:
-                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login|jtdongle [folder]");
+                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login|jtdongle|backup [folder]");
                     return 2;
             }
         }

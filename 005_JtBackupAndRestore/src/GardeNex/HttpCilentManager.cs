@@ -136,7 +136,7 @@ namespace GardeNex
             BinaryReader br = new BinaryReader(fileStream);
             string FileHeaderTemplate = "\r\n--" + strBoundar +
                "\r\nContent-Type: application/octet-stream" +
-              "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"";
+              "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"\r\n\r\n";
             string FileHeader = String.Format(FileHeaderTemplate, "file",
                                        System.IO.Path.GetFileName(fileFullPathName));
             byte[] FileHeaderBytes = System.Text.Encoding.UTF8.GetBytes(FileHeader);

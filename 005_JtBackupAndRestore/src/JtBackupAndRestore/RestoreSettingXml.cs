@@ -74,8 +74,8 @@ namespace JtBackupAndRestore
             // tree make Add throw and stop the restore before any file is touched.
             extracted(this.m_listSettingData, ref dicSettingData);
 
-            bool bRestoreRoot = true;
-            // With no "Root" entry the whole directory is restored.
+            bool bRestoreRoot = this.m_nRootCheck == 1;
+            // With no "Root" entry the root checkbox state, kept apart from the items, decides.
             if (dicSettingData.ContainsKey("Root"))
             {
                 // Only exactly 1 counts as checked here, unlike the != 0 tests elsewhere.
