@@ -19,8 +19,9 @@ namespace Examples
                 case "pelvizo-login": return PelviZoExample.RunLogin(rest);
                 case "jtdongle": return JTDongleExample.Run(rest);
                 case "backup": return BackupExample.Run(rest);
+                case "zalvania": return ZalvaNiaExample.Run(rest);
                 default:
-                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login|jtdongle|backup [folder]");
+                    Console.WriteLine("usage: Examples.exe netoffice|pelvizo|pelvizo-login|jtdongle|backup|zalvania [folder]");
                     return 2;
             }
         }

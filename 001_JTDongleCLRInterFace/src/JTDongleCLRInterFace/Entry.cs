@@ -18,7 +18,12 @@ namespace JTDongleCLRInterFace
         eLocal=1,
         eNet=2,
         eCloud=4,
-        eSlock=8
+        eSlock=8,
+        eModeUnSet=16,
+        eModeWorkPHPServer=32,
+        eModeWorkGoldenDogMode=64,
+        eModeWorkLinux=128,
+        eModeComputerID=256
     }
 
     public class Entry

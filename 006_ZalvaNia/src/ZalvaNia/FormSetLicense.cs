@@ -151,7 +151,7 @@ namespace ZalvaNia
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = NnvlUldn5cAYlQJQsl.Resources.GetBitmap();
+            this.pictureBox1.Image = NnvlUldn5cAYlQJQsl.sE1yZEeneNxvD3EGus.GetBitmap();
             this.pictureBox1.Location = new System.Drawing.Point(1, 0);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new System.Drawing.Size(159, 310);

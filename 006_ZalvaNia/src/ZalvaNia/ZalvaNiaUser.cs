@@ -45,7 +45,7 @@ namespace ZalvaNia
         };
 
         private static Timer timer1 = null;
-        private static CLicenseChecker_CLR cLicense = null;
+        private static PelviZo.JtDogNetBase cLicense = null;
 
 
 
@@ -56,8 +56,8 @@ namespace ZalvaNia
             JTDongleCLRInterFace.ELockType eLockType = (JTDongleCLRInterFace.ELockType)lockType;
 
             JTDongleCLRInterFace.Entry.Run();
-            cLicense = JTDongleCLRInterFace.CLicenseCheckFactory_CLR.CreateLicense(eLockType, nPudlicID, strPudlicName,
-                JtNetDogSettingData.GetInstance().LoginMode, strServerName);
+            cLicense = new JTDongleCLRInterFace.CClrDogFactory().CreateDogNet((PelviZo.ELockType)eLockType, nPudlicID, strPudlicName,
+                (PelviZo.ELoginMode)JtNetDogSettingData.GetInstance().LoginMode, strServerName, "", 60);
             // A null result means the library could not create a checker for this lock type.
             if (cLicense == null)
             {
