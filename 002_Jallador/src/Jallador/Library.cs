@@ -8,6 +8,20 @@ namespace Jallador
         private unsafe HINSTANCE__* m_handle;
 
         /// <summary>
+        /// Opens the file as a data file, so its resources can be read without running it.
+        /// </summary>
+        public unsafe Library(string fileName)
+        {
+            fixed (char* name = fileName)
+            {
+                // 2 is LOAD_LIBRARY_AS_DATAFILE.
+                m_handle = Module1.LoadLibraryExW(name, null, 2u);
+            }
+            if (null == m_handle)
+                throw new Win32Exception((int)Module1.GetLastError());
+        }
+
+        /// <summary>
         /// Nulling the handle makes a repeated Dispose a no-op.
         /// </summary>
         private unsafe void Free()

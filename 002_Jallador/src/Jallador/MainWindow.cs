@@ -45,6 +45,42 @@ namespace Jallador
             LoadManifestInBrowser();
         }
 
+        /// <summary>
+        /// Reads the manifest of the file named in the status text, writes it into the temp folder
+        /// that Main removes at exit, and shows it in the browser. Nothing is reloaded while the
+        /// file's write time is unchanged; a failure goes to DisplayException.
+        /// </summary>
+        private unsafe void LoadManifestInBrowser()
+        {
+            string fileName = m_status.Text;
+            try
+            {
+                DateTime writeTime = System.IO.File.GetLastWriteTime(fileName);
+                if (writeTime == m_lastWriteTime)
+                    return;
+                m_lastWriteTime = writeTime;
+
+                byte[] manifest;
+                using (Library library = new Library(fileName))
+                {
+                    HRSRC__* resource = library.FindManifestResource();
+                    void* data = Module1.LockResource(library.LoadResource(resource));
+                    manifest = new byte[library.SizeofResource(resource)];
+                    System.Runtime.InteropServices.Marshal.Copy(new IntPtr(data), manifest, 0, manifest.Length);
+                }
+
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Jallador.ManifestView");
+                System.IO.Directory.CreateDirectory(folder);
+                string manifestFile = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(fileName) + ".manifest.xml");
+                System.IO.File.WriteAllBytes(manifestFile, manifest);
+                m_browser.Navigate(manifestFile);
+            }
+            catch (Exception ex)
+            {
+                DisplayException(ex);
+            }
+        }
+
         private void DisplayException(Exception ex)
         {
             m_browser.DocumentText = string.Format(
