@@ -213,7 +213,6 @@ namespace Tests
                 string ini = File.ReadAllText(PrileRio.JtNetDogSettingData.GetIniPath().Replace('\\', '/'));
                 Assert.Contains("JtBackUpAndRestor=http://backupserver.example", ini);  // written back
                 Assert.Contains("JtSoftWare=", ini);
-                Assert.Equal(Path.Combine(FileUtility.GetParentRootPath(), "..", "SysData").Length > 0, true);
                 Assert.EndsWith("SysData", PrileRio.JtNetDogSettingData.GetSysDataDir());
                 string appData = PrileRio.JtNetDogSettingData.GetAppDataDir();
                 Assert.True(Directory.Exists(appData));

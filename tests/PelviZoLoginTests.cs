@@ -30,12 +30,15 @@ namespace Tests
 
         public void Dispose() { server.Dispose(); }
 
-        static void Click(Control control, string handler)
+        // What a mouse click raises: LinkClicked on a link, Click (which also toggles a check box)
+        // on anything else.
+        static void Click(Control control)
         {
-            MethodInfo on = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
             if (control is LinkLabel link)
-                on = typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance);
-            on.Invoke(control, new object[] { control is LinkLabel l ? new LinkLabelLinkClickedEventArgs(l.Links[0]) : EventArgs.Empty });
+                typeof(LinkLabel).GetMethod("OnLinkClicked", flags).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+            else
+                typeof(Control).GetMethod("OnClick", flags).Invoke(control, new object[] { EventArgs.Empty });
         }
 
         [Fact]
@@ -117,12 +120,12 @@ namespace Tests
                     return;
                 }
                 logoutEnabledBefore = ModalCloser.Find<Button>(f, "#1298").Enabled;
-                Click(ModalCloser.Find<Button>(f, "#1298"), "logout");
+                Click(ModalCloser.Find<Button>(f, "#1298"));
                 loginEnabledAfter = ModalCloser.Find<Button>(f, "#952").Enabled;
                 ModalCloser.Find<TextBox>(f, "#822").Text = "13800000000";
-                Click(ModalCloser.Find<LinkLabel>(f, "#1050"), "register");
-                Click(ModalCloser.Find<LinkLabel>(f, "#1116"), "modify");
-                Click(ModalCloser.Find<CheckBox>(f, "#674"), "auto login");
+                Click(ModalCloser.Find<LinkLabel>(f, "#1050"));
+                Click(ModalCloser.Find<LinkLabel>(f, "#1116"));
+                Click(ModalCloser.Find<CheckBox>(f, "#674"));
                 keepLocked = ModalCloser.Find<CheckBox>(f, "#980").Checked && !ModalCloser.Find<CheckBox>(f, "#980").Enabled;
                 f.Close();
             }, DialogResult.OK);
