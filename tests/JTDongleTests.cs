@@ -19,10 +19,8 @@ namespace Tests
     {
         public JTDongleTests()
         {
-            PelviZoFixture.Restart();
             CClrDogFactory.g_single = null;
-            File.Delete(JtNetDogSettingData.GetXmlPath());
-            PelviZoFixture.Restart();
+            PelviZoFixture.StartFresh();
         }
 
         [Fact]

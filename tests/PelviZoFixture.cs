@@ -33,6 +33,13 @@ namespace Tests
             JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JtDogNetCreateFactorybase());
         }
 
+        /// <summary>As a new process on a machine with no stored settings.</summary>
+        public static void StartFresh()
+        {
+            File.Delete(JtNetDogSettingData.GetXmlPath());
+            Restart();
+        }
+
         public void Dispose()
         {
             File.Delete(IniPath);

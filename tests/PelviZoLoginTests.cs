@@ -21,9 +21,7 @@ namespace Tests
         public PelviZoLoginTests()
         {
             Registry.CurrentUser.CreateSubKey("Software").Close();     // as on Windows
-            PelviZoFixture.Restart();
-            File.Delete(JtNetDogSettingData.GetXmlPath());
-            PelviZoFixture.Restart();
+            PelviZoFixture.StartFresh();
             JtNetDogSettingData.GetInstance().Jt360Server = server.Address;
             JtNetDogSettingData.Save();
         }

@@ -17,9 +17,7 @@ namespace Tests
         public PelviZoTests(PelviZoFixture fixture)
         {
             this.fixture = fixture;
-            PelviZoFixture.Restart();
-            File.Delete(JtNetDogSettingData.GetXmlPath());
-            PelviZoFixture.Restart();
+            PelviZoFixture.StartFresh();
         }
 
         // A factory whose dog is the base one: no dongle, so its check fails.

@@ -6,26 +6,26 @@ internal struct CNetExcelOperate
 {
     public int handle;
 
-    //border线的类型，取值同NetOffice.JTXlLineStyle
+    //border线的类型，取值来自NetOffice.JTXlLineStyle
     public enum JTXlLineStyle
     {
-        xlContinuous = 1,
-        xlDash = -4115,
-        xlDashDot = 4,
-        xlDashDotDot = 5,
-        xlDot = -4118,
-        xlDouble = -4119,
-        xlSlantDashDot = 13,
-        xlLineStyleNone = -4142
+        xlContinuous = (int)NetOffice.JTXlLineStyle.xlContinuous,
+        xlDash = (int)NetOffice.JTXlLineStyle.xlDash,
+        xlDashDot = (int)NetOffice.JTXlLineStyle.xlDashDot,
+        xlDashDotDot = (int)NetOffice.JTXlLineStyle.xlDashDotDot,
+        xlDot = (int)NetOffice.JTXlLineStyle.xlDot,
+        xlDouble = (int)NetOffice.JTXlLineStyle.xlDouble,
+        xlSlantDashDot = (int)NetOffice.JTXlLineStyle.xlSlantDashDot,
+        xlLineStyleNone = (int)NetOffice.JTXlLineStyle.xlLineStyleNone
     }
 
-    //border线的宽度，取值同NetOffice.JTXlBorderWeight
+    //border线的宽度，取值来自NetOffice.JTXlBorderWeight
     public enum JTXlBorderWeight
     {
-        xlHairline = 1,
-        xlMedium = -4138,
-        xlThick = 4,
-        xlThin = 2
+        xlHairline = (int)NetOffice.JTXlBorderWeight.xlHairline,
+        xlMedium = (int)NetOffice.JTXlBorderWeight.xlMedium,
+        xlThick = (int)NetOffice.JTXlBorderWeight.xlThick,
+        xlThin = (int)NetOffice.JTXlBorderWeight.xlThin
     }
 }
 
@@ -37,18 +37,18 @@ internal struct CNetWordOperate
 {
     public int handle;
 
-    //对齐方式，取值同NetOffice.WdParagraphAlignment
+    //对齐方式，取值来自NetOffice.WdParagraphAlignment
     public enum WdParagraphAlignment
     {
-        wdAlignParagraphLeft = 0,
-        wdAlignParagraphCenter = 1,
-        wdAlignParagraphRight = 2,
-        wdAlignParagraphJustify = 3,
-        wdAlignParagraphDistribute = 4,
-        wdAlignParagraphJustifyMed = 5,
-        wdAlignParagraphJustifyHi = 7,
-        wdAlignParagraphJustifyLow = 8,
-        wdAlignParagraphThaiJustify = 9
+        wdAlignParagraphLeft = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphLeft,
+        wdAlignParagraphCenter = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphCenter,
+        wdAlignParagraphRight = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphRight,
+        wdAlignParagraphJustify = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphJustify,
+        wdAlignParagraphDistribute = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphDistribute,
+        wdAlignParagraphJustifyMed = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphJustifyMed,
+        wdAlignParagraphJustifyHi = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphJustifyHi,
+        wdAlignParagraphJustifyLow = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphJustifyLow,
+        wdAlignParagraphThaiJustify = (int)NetOffice.WdParagraphAlignment.wdAlignParagraphThaiJustify
     }
 }
 
