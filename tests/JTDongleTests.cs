@@ -118,6 +118,7 @@ namespace Tests
                 var buffer = new WidePathBuffer();
                 Assert.True(Module1.GetSheetName_ByNumber(excel, 0, buffer.chars));
                 Assert.Equal("第一页", new string(buffer.chars));          // longer than 2 characters
+                Assert.False(Module1.GetSheetName_ByNumber(excel, 5, buffer.chars));  // no such sheet
                 char* cell = Module1.GetText(excel, 0, 0);
                 Assert.Equal("名称", new string(cell));
                 Module1.Freetchar(cell);

@@ -163,6 +163,7 @@ namespace Tests
             Assert.False(excel.SetAcitveSheet(9));
             Assert.False(excel.SetAcitveSheet("none"));
             Assert.True(excel.SetAcitveSheet("A"));
+            Assert.Equal("A", excel.GetSheetName());        // the named sheet is the current one
             excel.SetSheetName("A2");                       // renames the active sheet
             Assert.True(excel.GetSheetName(0, ref name));
             Assert.Equal("A2", name);
@@ -237,6 +238,8 @@ namespace Tests
                 excel.BorderAround(false, false, false, true);
                 excel.SetRange(2, 0, 3, 1);
                 excel.BorderAround(lLineStyle: JTXlLineStyle.xlDashDot);
+                excel.SetRange(0, 8, 0, 8);                  // inner lines off: still only the flagged edge
+                excel.BorderAround(false, true, false, false, false, false);
                 excel.Save(dir.File("b.xls"));
 
                 ISheet sheet = Read(dir.File("b.xls")).GetSheetAt(0);
@@ -260,6 +263,9 @@ namespace Tests
                 Assert.Equal(BorderStyle.DashDot, all.BorderBottom);
                 Assert.Equal(BorderStyle.DashDot, all.BorderLeft);
                 Assert.Equal(BorderStyle.DashDot, all.BorderRight);
+                ICellStyle edge = sheet.GetRow(0).GetCell(8).CellStyle;
+                Assert.Equal(BorderStyle.Thin, edge.BorderBottom);
+                Assert.Equal(new[] { BorderStyle.None, BorderStyle.None, BorderStyle.None }, new[] { edge.BorderTop, edge.BorderLeft, edge.BorderRight });
             }
         }
 
@@ -281,9 +287,16 @@ namespace Tests
             excel.ManyToOne();
             Assert.False(excel.IsMerge(6, 6));
 
+            excel.SetRange(4, 5, 6, 5);
+            excel.ManyToOne();
+            Assert.False(excel.IsMerge(2, 5));               // row of one region, column of another
+            excel.SetRange(1, 5, 1, 6);                      // a second region in the same first row
+            excel.ManyToOne();
+
             excel.SetRange(1, 1, 1, 1);
             excel.OneToMany();
             Assert.False(excel.IsMerge(2, 2));
+            Assert.True(excel.IsMerge(1, 6));                // outside the selection: kept
         }
 
         [Fact]
@@ -314,6 +327,10 @@ namespace Tests
                 excel.SetText(1, 1, 3.5);
                 excel.SetRange(1, 0, 1, 2);
                 Assert.Equal(5.5, excel.Sum());
+                excel.Copy(1, 1);                            // a numeric cell pastes as its text
+                excel.SetRange(4, 2, 4, 2);
+                excel.Paste();
+                Assert.Equal("3.5", excel.GetText(4, 2));
                 excel.SetRange(1, 2, 1, 2);
                 excel.SetFormula("A2+B2");
                 excel.SetRange(1, 0, 1, 0);

@@ -25,7 +25,7 @@ namespace Tests
                 word.AddNewWorkbook();
                 word.SetHeaderName("Old");
                 word.SetHeaderName("Report");                // replaces, not appends
-                word.SetFontStyle("Arial", 14, true);
+                word.SetFontStyle("Arial", 14, true, Color.Red);
                 word.WriteText("Title", WdParagraphAlignment.wdAlignParagraphCenter);
                 word.Wrap();
                 word.SetFontStyle();
@@ -42,6 +42,7 @@ namespace Tests
                 Assert.True(title.Runs[0].IsBold);
                 Assert.Equal("Arial", title.Runs[0].FontFamily);
                 Assert.Equal(14, title.Runs[0].FontSize);
+                Assert.Equal("FF0000", title.Runs[0].GetColor());
                 Assert.Equal(ParagraphAlignment.RIGHT, doc.Paragraphs[1].Alignment);
                 Assert.False(doc.Paragraphs[1].Runs[0].GetCTR().rPr.b.val);
                 Assert.Equal(ParagraphAlignment.BOTH, doc.Paragraphs[2].Alignment);
@@ -49,8 +50,8 @@ namespace Tests
                 IWordOperate again = OfficeFactory.CreateWord();
                 again.AddNewWorkbook("", dir.File("t.docx"));  // an existing file is opened
                 again.WriteText(" more");
-                again.Save(dir.File("t2.docx"));
-                Assert.Equal("Title more", Read(dir.File("t2.docx")).Paragraphs[0].Text);
+                Assert.Empty(ModalCloser.Run(() => again.Save(dir.File("t.docx"))));  // over the file it opened
+                Assert.Equal("Title more", Read(dir.File("t.docx")).Paragraphs[0].Text);
             }
         }
 

@@ -201,12 +201,12 @@ namespace SpreadsheetBridge
         /// <returns>是否设置成功</returns>
         public bool SetAcitveSheet(string sheetName)
         {
-            // Only the workbook's active index changes here. m_sheet is not reassigned, so
-            // CurrentSheet still refers to the sheet used before.
+            // The named sheet becomes both the workbook's active sheet and the current sheet.
             int index = m_workBook.GetSheetIndex(sheetName);
             if (index < 0)
                 return false;
             m_workBook.SetActiveSheet(index);
+            m_sheet = m_workBook.GetSheetAt(index);
             return true;
         }
         /// <summary>
@@ -342,7 +342,7 @@ namespace SpreadsheetBridge
         /// <returns></returns>
         public bool GetSheetName(int post, ref string pos)
         {
-            ISheet sheet = m_workBook.GetSheetAt(post);//获取第i个工作簿
+            ISheet sheet = post >= 0 && post < m_workBook.NumberOfSheets ? m_workBook.GetSheetAt(post) : null;//获取第i个工作簿
             // The current sheet is left unchanged. Only the name is read.
             if (sheet == null)
                 return false;
@@ -414,7 +414,6 @@ namespace SpreadsheetBridge
         {
             //默认值初始化
             bool bInCellMerge = false;
-            bool bBeOutCellMerge = false;
 
             //获取该单元格合并区域信息，判断该区域是否在合并区域中，如果在则表示已合并，不在则表示未合并
             int nCount = CurrentSheet.NumMergedRegions;
@@ -422,18 +421,13 @@ namespace SpreadsheetBridge
             {
                 CellRangeAddress range = CurrentSheet.GetMergedRegion(i);
                 if (!bInCellMerge)
-                    if (range.FirstRow <= row && row <= range.LastRow)//在合并区域中表示已合并
+                    if (range.FirstRow <= row && row <= range.LastRow
+                        && range.FirstColumn <= No && No <= range.LastColumn)//在合并区域中表示已合并
                         bInCellMerge = true;//表示单元格处于合并状态
-                if (!bBeOutCellMerge)
-                    if (range.FirstColumn <= No && No <= range.LastColumn)
-                        bBeOutCellMerge = true;//表示单元格处于合并状态
             }
 
-            // The result is true when the row falls within the rows of any merged region, or the
-            // column falls within the columns of any region. The two tests may be met by different
-            // regions, so this is not the same test as GetMergeArea, which needs one region to
-            // hold both.
-            return bInCellMerge || bBeOutCellMerge;//是否处于合并区域
+            // One region must hold both the row and the column, as in GetMergeArea.
+            return bInCellMerge;//是否处于合并区域
         }
 
         /// <summary>
@@ -522,12 +516,11 @@ namespace SpreadsheetBridge
             int nCount = CurrentSheet.NumMergedRegions; //获取工作簿中单元格区域数目
             // This walks the regions backwards because RemoveMergedRegion shifts the indices of
             // later regions. A forward loop would skip the region that moves into the removed
-            // slot. Only a region's first row is compared with the selection; its columns are not
-            // checked.
+            // slot. A region is split when it holds any of the selected cells.
             for (int i = nCount - 1; i >= 0; i--)
             {
                 //判断该单元格是否在本区域中
-                if (CurrentSheet.GetMergedRegion(i).FirstRow == m_pos.FirstRow)
+                if (CurrentSheet.GetMergedRegion(i).Intersects(new CellRangeAddress(m_pos.FirstRow, m_pos.LastRow, m_pos.FirstColumn, m_pos.LastColumn)))
                 {
                     CurrentSheet.RemoveMergedRegion(i);//取消单元格合并
                 }
@@ -611,8 +604,8 @@ namespace SpreadsheetBridge
                             cel.SetCellType(copycel.CellType);//设置cel的类型与copycel的类型相同
 
                         cel.CellStyle = copycel.CellStyle;//拷贝样式
-                        // A formula is copied as formula text. Any other type is written through
-                        // StringCellValue.
+                        // A formula is copied as formula text. Any other type is written as the
+                        // text of its value.
                         if (copycel.CellType == CellType.Formula)  //设置公式
                         {
                             try
@@ -624,7 +617,7 @@ namespace SpreadsheetBridge
                             }
                         }
                         else
-                            cel.SetCellValue(copycel.StringCellValue);//如果是其他格式的，则保存为String类型
+                            cel.SetCellValue(copycel.ToString());//如果是其他格式的，则保存为String类型
                     }
                 }
             }

@@ -99,7 +99,8 @@ namespace WordReport
 			// paragraph; otherwise a new paragraph is created when none is current.
 			if (System.IO.File.Exists(fileName))
 			{
-				document = new XWPFDocument(NPOI.POIXMLDocument.OpenPackage(fileName));
+				// The file is read into memory and closed, so a later Save may write over it.
+				using (FileStream fs = System.IO.File.OpenRead(fileName)) document = new XWPFDocument(fs);
 				currentParagraph = document.GetParagraphArray(0);
 			}
 			if (null == GetCurrentParagraph())
@@ -392,9 +393,9 @@ namespace WordReport
 			if (null == run) run = GetCurrentRun();
 			run.IsBold = FontBold;
 			run.FontFamily = FontName;
-			// FontSize is truncated to a whole number, so 10.5 becomes 10; FontColor is stored but
-			// not applied here.
+			// FontSize is truncated to a whole number, so 10.5 becomes 10.
 			run.FontSize = (int)FontSize;
+			run.SetColor(FontColor.R.ToString("X2") + FontColor.G.ToString("X2") + FontColor.B.ToString("X2"));
 		}
 
 		/// <summary>

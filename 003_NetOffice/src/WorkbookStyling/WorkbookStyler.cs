@@ -423,18 +423,18 @@ namespace WorkbookStyling
                     bool isLeft = left;
                     bool isRight = right;
 
-                    // With inner lines off, only the range edges get borders. For a 3x3 range, the
-                    // middle cell then gets none of the edge flags on that axis.
+                    // With inner lines off, only the range edges whose flag is set get borders. For a
+                    // 3x3 range, the middle cell then gets none of the edge flags on that axis.
                     if (innerHorizontal == false)
                     {
-                        isTop = firstRow;
-                        isBottom = lastRow;
+                        isTop = top && firstRow;
+                        isBottom = bottom && lastRow;
                     }
 
                     if (innerVertical == false)
                     {
-                        isLeft = firstColumn;
-                        isRight = lastColumn;
+                        isLeft = left && firstColumn;
+                        isRight = right && lastColumn;
                     }
 
                     BorderModels.BorderSet
