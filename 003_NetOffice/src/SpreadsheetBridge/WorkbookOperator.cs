@@ -514,13 +514,14 @@ namespace SpreadsheetBridge
         public void OneToMany()
         {         
             int nCount = CurrentSheet.NumMergedRegions; //获取工作簿中单元格区域数目
+            CellRangeAddress selection = new CellRangeAddress(m_pos.FirstRow, m_pos.LastRow, m_pos.FirstColumn, m_pos.LastColumn);
             // This walks the regions backwards because RemoveMergedRegion shifts the indices of
             // later regions. A forward loop would skip the region that moves into the removed
             // slot. A region is split when it holds any of the selected cells.
             for (int i = nCount - 1; i >= 0; i--)
             {
                 //判断该单元格是否在本区域中
-                if (CurrentSheet.GetMergedRegion(i).Intersects(new CellRangeAddress(m_pos.FirstRow, m_pos.LastRow, m_pos.FirstColumn, m_pos.LastColumn)))
+                if (CurrentSheet.GetMergedRegion(i).Intersects(selection))
                 {
                     CurrentSheet.RemoveMergedRegion(i);//取消单元格合并
                 }
