@@ -11,15 +11,6 @@ namespace Examples
     /// </summary>
     static class PelviZoExample
     {
-        // A factory whose dog is the base one: no dongle, so its check fails.
-        class NoDongleFactory : JtDogNetCreateFactorybase
-        {
-            public override JtDogNetBase CreateDogNet(ELockType type, int id, string name, ELoginMode mode, string server, string ip, int formType)
-            {
-                return new JtDogNetBase();
-            }
-        }
-
         public static int Run(string[] args)
         {
             string appData = Path.GetFullPath(args.Length > 0 ? args[0] : "pelvizo-data");
@@ -34,7 +25,7 @@ namespace Examples
             Console.WriteLine(File.ReadAllText(JtNetDogSettingData.GetXmlPath()));
 
             Console.WriteLine("StartDog with no factory: " + ZalvaNiaUser.StartDog(25, ELockType.eSenSe));
-            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new NoDongleFactory());
+            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JTDongleCLRInterFace.CClrDogFactory());   // the SDK stand-in finds no dongle
             Console.WriteLine("status before " + ZalvaNiaUser.GetStatus() + ", lock " + ZalvaNiaUser.GetLockType());
             Console.WriteLine("StartDog: " + ZalvaNiaUser.StartDog(25, ELockType.eSenSe) + ", " + ZalvaNiaUser.GetExpirationDays());
             Console.WriteLine("status after " + ZalvaNiaUser.GetStatus() + ", lock " + ZalvaNiaUser.GetLockType());
@@ -65,8 +56,10 @@ namespace Examples
                 Console.WriteLine("licence server stand-in at " + server.Address);
 
                 Console.WriteLine("ShowLogin360Dlg: " + Jt360DogNet.ShowLogin360Dlg(25));
-                Console.WriteLine("StartDog(eJt360): " + ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true)
-                    + ", " + ZalvaNiaUser.GetExpirationDays());
+                var dog = new Jt360DogNet();                // created by its caller; asks for a login
+                dog.SetProductID(25);
+                dog.SetReLogin(true);
+                Console.WriteLine("Jt360DogNet.StartCheck: " + dog.StartCheck(0) + ", status " + dog.GetStatus());
                 Console.WriteLine("Login: '" + JtWebDogNet.JtOperate.Login("13800000000", "pw", "25") + "', Expire: '"
                     + JtWebDogNet.JtOperate.Expire("token", "25") + "', node: " + JtWebDogNet.JtOperate.GetNodeInfo("token", "25"));
                 foreach (string request in server.TakeRequests()) Console.WriteLine("server got: " + request);

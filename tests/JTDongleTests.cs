@@ -26,7 +26,8 @@ namespace Tests
         [Fact]
         public void StartDogGoesThroughTheSdkToItsRefusal()
         {
-            foreach (var type in new[] { JTDongleCLRInterFace.ELockType.eActiveLock, JTDongleCLRInterFace.ELockType.eUltraPro, JTDongleCLRInterFace.ELockType.eSenSe })
+            JtNetDogSettingData.GetInstance().Jt360Token = "any";               // a token alone starts nothing
+            foreach (var type in new[] { JTDongleCLRInterFace.ELockType.eActiveLock, JTDongleCLRInterFace.ELockType.eUltraPro, JTDongleCLRInterFace.ELockType.eSenSe, JTDongleCLRInterFace.ELockType.eJt360 })
             {
                 Assert.Empty(ModalCloser.Run(() => Assert.False(Entry.StartDog(25, type, 60))));
                 Assert.IsType<CClrDogFactory>(JtDogNetCreateFactorybase.GetNetDogCreateFactoryPtr());
@@ -34,9 +35,7 @@ namespace Tests
                 Assert.Null(Entry.GetLockSn());
                 Assert.Null(Entry.GetErrorMsg());
             }
-            Assert.False(Entry.StartDog(26, JTDongleCLRInterFace.ELockType.eJt360, 60));   // no token, no login asked
-            Assert.Equal(PelviZo.ELockType.eJt360, ZalvaNiaUser.GetLockType());
-            Assert.Equal(26, Module1.al);
+            Assert.Equal(25, Module1.al);
 
             CClrDogFactory.g_single.Dispose();
             bool started = true;

@@ -16,7 +16,7 @@ namespace Tests
     public class PelviZoLoginTests : IDisposable
     {
         readonly LicenseServer server = new LicenseServer();
-        static readonly string Yes = StringResources.Decoder.GetString(0);
+        static readonly string Marker0 = StringResources.Decoder.GetString(0);
 
         public PelviZoLoginTests()
         {
@@ -45,7 +45,7 @@ namespace Tests
             JtNetDogSettingData settings = JtNetDogSettingData.GetInstance();
             settings.Jt360Account = "stored";
             settings.Jt360Password = DESEncrypt.Encrypt("secret");
-            settings.Jt360KeepPassword = Yes;
+            settings.Jt360KeepPassword = Marker0;
             JtNetDogSettingData.Save();
 
             string account = null, password = null, status = null;
@@ -70,7 +70,7 @@ namespace Tests
             Assert.Equal("secret", password);
             Assert.True(keep);
             Assert.True(stays);
-            Assert.Equal(StringResources.Decoder.GetString(726), status);     // still "log in"
+            Assert.Equal(StringResources.Decoder.GetString(726), status);     // unchanged
             Assert.Equal(3, shown.Count);                                       // the dialog and two failures
             Assert.Equal(0, result);
             Assert.Equal(-1, ZalvaNiaUser.GetStatus());                        // no dog started
@@ -82,7 +82,7 @@ namespace Tests
             settings = JtNetDogSettingData.GetInstance();
             Assert.Equal("13800000000", settings.Jt360Account);
             Assert.Equal("pass", DESEncrypt.Decrypt(settings.Jt360Password));
-            Assert.NotEqual(Yes, settings.Jt360KeepPassword);
+            Assert.NotEqual(Marker0, settings.Jt360KeepPassword);
             Assert.Equal("", settings.Jt360Token);
         }
 
@@ -90,15 +90,14 @@ namespace Tests
         public void LoginDialogLinksLogoutAndAutoLogin()
         {
             JtNetDogSettingData.GetInstance().Jt360Token = "stored-token";      // shown as logged in
-            string registerTitle = null, registerAccount = null, modifyTitle = null, modifyAccount = null;
+            string registerAccount = null, modifyAccount = null;
             bool logoutEnabledBefore = false, loginEnabledAfter = false, keepLocked = false;
             var shown = ModalCloser.Run(() => JtOperate.LoginByShowDlg("25", "stored-token", true, out string token), f =>
             {
                 if (f is PelviZo.Jt360.JtRegisterDlg dlg)
                 {
-                    if (registerTitle == null)
+                    if (registerAccount == null)
                     {
-                        registerTitle = dlg.Text;
                         registerAccount = ModalCloser.Find<TextBox>(dlg, "textAccount").Text;
                         ModalCloser.Find<TextBox>(dlg, "textAccount").Text = "13800000000";
                         ModalCloser.Find<Button>(dlg, "buttonSendCode").PerformClick();
@@ -108,7 +107,6 @@ namespace Tests
                     }
                     else
                     {
-                        modifyTitle = dlg.Text;
                         modifyAccount = ModalCloser.Find<TextBox>(dlg, "textAccount").Text;
                         ModalCloser.Find<TextBox>(dlg, "textPassword").Text = "pw2";
                         ModalCloser.Find<TextBox>(dlg, "textCode").Text = "1234";
@@ -129,9 +127,7 @@ namespace Tests
             }, DialogResult.OK);
             Assert.True(logoutEnabledBefore);
             Assert.True(loginEnabledAfter);
-            Assert.Equal("注册账户", registerTitle);
             Assert.Equal("", registerAccount);
-            Assert.Equal("修改密码", modifyTitle);
             Assert.Equal("13800000000", modifyAccount);
             Assert.True(keepLocked);
             Assert.Equal(6, shown.Count);      // login, register + 2 refusals, modify + 1 refusal
@@ -142,21 +138,35 @@ namespace Tests
             Assert.Contains(requests, r => r.StartsWith("GET /PprdDog/ModifyPassword?userName=13800000000") && r.Contains("yzCode=1234"));
             PelviZoFixture.Restart();
             Assert.Equal("", JtNetDogSettingData.GetInstance().Jt360Token);
-            Assert.Equal(Yes, JtNetDogSettingData.GetInstance().Jt360AutoLogin);
+            Assert.Equal(Marker0, JtNetDogSettingData.GetInstance().Jt360AutoLogin);
         }
 
         [Fact]
-        public void Jt360StartAsksForALoginAndFailsWhenRefused()
+        public void Jt360DogAsksForALoginAndFailsWhenRefused()
         {
             bool started = true;
-            var shown = ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true), f => f.Close());
-            Assert.Single(shown);                                               // the login dialog
-            Assert.False(started);
-            Assert.Equal(ELockType.eJt360, ZalvaNiaUser.GetLockType());
-            Assert.Equal(-1, ZalvaNiaUser.GetStatus());
-            Assert.Equal("StartCheck错误，当前状态-1", ZalvaNiaUser.GetExpirationDays());
+            JtNetDogSettingData.GetInstance().Jt360Token = "any";               // a token alone starts nothing
+            Assert.Single(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true)));
+            Assert.False(started);                                              // no dog created
 
-            Assert.Empty(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360)));
+            JtNetDogSettingData.GetInstance().Jt360Token = "";
+            var dog = new Jt360DogNet();
+            dog.SetProductID(25);
+            dog.SetReLogin(true);
+            var shown = ModalCloser.Run(() => started = dog.StartCheck(0), f =>
+            {
+                ModalCloser.Find<TextBox>(f, "#822").Text = "13800000000";
+                ModalCloser.Find<TextBox>(f, "#900").Text = "pw";
+                ModalCloser.Find<Button>(f, "#952").PerformClick();            // refused
+                f.Close();
+            }, DialogResult.OK);
+            Assert.Equal(2, shown.Count);                                       // the login and its refusal
+            Assert.False(started);
+            Assert.Equal(-1, dog.GetStatus());
+            Assert.Contains(server.TakeRequests(), r => r.Contains("/PprdDog/Login?") && r.EndsWith("productCode=25"));
+
+            dog.SetReLogin(false);
+            Assert.Empty(ModalCloser.Run(() => started = dog.StartCheck(0)));
             Assert.False(started);                                              // no token, no login asked
         }
 

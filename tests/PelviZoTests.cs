@@ -20,15 +20,6 @@ namespace Tests
             PelviZoFixture.StartFresh();
         }
 
-        // A factory whose dog is the base one: no dongle, so its check fails.
-        class NoDongleFactory : JtDogNetCreateFactorybase
-        {
-            public override JtDogNetBase CreateDogNet(ELockType type, int id, string name, ELoginMode mode, string server, string ip, int formType)
-            {
-                return new JtDogNetBase();
-            }
-        }
-
         [Fact]
         public void SetLicenseDialogStoresTheChoiceAndItSurvivesARestart()
         {
@@ -100,7 +91,7 @@ namespace Tests
             Assert.Single(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eSenSe)));
             Assert.False(started);
 
-            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new NoDongleFactory());
+            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JTDongleCLRInterFace.CClrDogFactory());
             Assert.Empty(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eSenSe)));
             Assert.False(started);
             Assert.Equal((int)EJTDog_Ret_Status.STATUS_FAILED, ZalvaNiaUser.GetStatus());
@@ -115,7 +106,7 @@ namespace Tests
             ZalvaNiaUser.PrintJtSoftData(line => lines.Add(line));
             Assert.Empty(lines);                           // no dog started yet
 
-            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new NoDongleFactory());
+            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JTDongleCLRInterFace.CClrDogFactory());
             ZalvaNiaUser.StartDog(25, ELockType.eSenSe);
             ZalvaNiaUser.PrintJtSoftData(line => lines.Add(line));
             Assert.Equal(3, lines.Count);
@@ -136,7 +127,7 @@ namespace Tests
         [Fact]
         public void AboutViewsAfterAStart()
         {
-            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new NoDongleFactory());
+            JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JTDongleCLRInterFace.CClrDogFactory());
             ZalvaNiaUser.StartDog(25, ELockType.eSenSe);
             Assert.Equal(new[] { "授权信息" }, ModalCloser.Run(ZalvaNiaUser.JtSoftWareAbout));
             Assert.Equal(new[] { "用户注册" }, ModalCloser.Run(ZalvaNiaUser.ActiveAboutLicense, DialogResult.Cancel));
@@ -164,7 +155,7 @@ namespace Tests
             }, DialogResult.OK);
             Assert.Equal(3, shown.Count);                  // the dialog and two messages
             Assert.True(open);
-            Assert.Equal("30", leftDays);                  // the 30-day trial of product 25
+            Assert.Equal("", leftDays);                    // no expiry known
             Assert.False(string.IsNullOrEmpty(code));
             Assert.Equal(code, pasted);
         }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text;
 using JtBackupAndRestore;
 using JtWebDogNet;
 using Microsoft.Win32;
@@ -82,8 +81,23 @@ namespace Tests
         [Fact]
         public void Crc32OfAKnownInput()
         {
-            Stream stream = new MemoryStream(Encoding.ASCII.GetBytes("123456789"));
-            Assert.Equal(unchecked((int)0xCBF43926), new Checksum.Support.Crc32Calculator().GetCrc32(ref stream));
+            // The checked file's name is a hidden string, as is the expected value, whose marker
+            // cannot be decoded; the computed CRC32 is traced before that.
+            string file = Path.GetDirectoryName(typeof(PelviZo.ZalvaNiaUser).Assembly.Location) + StringResources.Strings.Get(21696);
+            File.WriteAllText(file, "123456789");
+            var trace = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(trace);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            try
+            {
+                Assert.Throws<System.FormatException>(() => Checksum.Support.ChecksumHelper.VerifyAssemblyChecksum(file));
+            }
+            finally
+            {
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+                File.Delete(file);
+            }
+            Assert.Contains(StringResources.Strings.Get(21758) + unchecked((int)0xCBF43926), trace.ToString());
         }
     }
 }

@@ -30,9 +30,6 @@ namespace JTDongleCLRInterFace
 
         public override unsafe PelviZo.JtDogNetBase CreateDogNet(PelviZo.ELockType eLocakType, int nSoftWareId, string strProductName, PelviZo.ELoginMode loginMode, string strServerName, string strIP, int timeOut)
         {
-            // The web (360) login is PelviZo's own dog, not the SDK's.
-            if (eLocakType == PelviZo.ELockType.eJt360)
-                return base.CreateDogNet(eLocakType, nSoftWareId, strProductName, loginMode, strServerName, strIP, timeOut);
             char* productName, serverName, iP;
             S1p1n.SSMaqenQcMc6jjS* vv = null;
             CClrCppDog pp = null;

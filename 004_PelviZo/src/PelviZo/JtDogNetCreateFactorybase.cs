@@ -34,13 +34,6 @@ namespace PelviZo
             string strIP,
             int nFormType)
         {
-            //360登录由Jt360DogNet处理
-            if (eLocakType == ELockType.eJt360)
-            {
-                Jt360DogNet dog = new Jt360DogNet();
-                dog.SetProductID(nSoftWareId);
-                return dog;
-            }
             return null;
         }
         //静态函数

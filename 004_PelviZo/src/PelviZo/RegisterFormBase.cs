@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 using ActiveLock3_6NET;
 
@@ -13,7 +12,7 @@ namespace PelviZo
         protected ActiveLock m_AL;
         protected bool m_bNewRegisterSucess;
 
-        //按产品编号设置ActiveLock对象，并显示试用期的到期时间
+        //按产品编号设置ActiveLock对象；到期时间只由SetExpireDate给出
         public void SetSoftWare(int nSoftWareId)
         {
             CSoftWareInfo info = new CSoftWareInfo();
@@ -21,7 +20,6 @@ namespace PelviZo
             m_Global = new Globals();
             m_AL = new ActiveLock(info.SOFTWARENAME, info.SoftwareVersion, info.PUB_KEY);
             m_bNewRegisterSucess = false;
-            SetExpireDate(DateTime.Today.AddDays(info.TrialDayLength).ToString("yyyy-MM-dd"));
         }
 
         public virtual void SetExpireDate(string date)
