@@ -102,11 +102,15 @@ namespace Tests
         public void RestoreWithRootUncheckedCopiesOnlyCheckedItems()
         {
             List<stuRestoreSettingData> items = MakeItems(false);
-            items[1].nCheck = 1;                                                // Pics: its folder's contents
+            items[1].nCheck = 1;                                                // Pics: its folder, to its own path
+            Directory.CreateDirectory(Path.Combine(data, "Restore/pics/sub"));
+            File.WriteAllText(Path.Combine(data, "Restore/pics/sub/q.png"), "q");
             RestoreSettingXml.GetInstance().RestoreFile(Path.Combine(data, "Restore"), data);
             Assert.Equal("docs/a.txt", File.ReadAllText(Path.Combine(data, "docs/a.txt")));
             Assert.False(File.Exists(Path.Combine(data, "docs/b.txt")));
-            Assert.Equal("pics/p.png", File.ReadAllText(Path.Combine(data, "p.png")));
+            Assert.Equal("pics/p.png", File.ReadAllText(Path.Combine(data, "pics/p.png")));
+            Assert.Equal("q", File.ReadAllText(Path.Combine(data, "pics/sub/q.png")));
+            Assert.False(File.Exists(Path.Combine(data, "p.png")));
             Assert.True(File.Exists(Path.Combine(data, "Restore/docs/b.txt")));   // the copy is kept
         }
 

@@ -140,9 +140,7 @@ namespace JtBackupAndRestore
                 foreach (string strFolderPath in listRestoreFolderPath)
                 {
                     string strFrom = strRestoreDir + "\\" + strFolderPath;
-                    // Only the folder's contents are copied, straight into the data directory and
-                    // not into a subfolder named after it.
-                    string strTo = strUserDataDir;
+                    string strTo = strUserDataDir + "\\" + strFolderPath;
                     FileUtility.CopyDirectoryContents(strFrom, strTo);
                 }
             }
