@@ -145,11 +145,6 @@ namespace Tests
         public void Jt360DogAsksForALoginAndFailsWhenRefused()
         {
             bool started = true;
-            JtNetDogSettingData.GetInstance().Jt360Token = "any";               // a token alone starts nothing
-            Assert.Single(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360, 0, true)));
-            Assert.False(started);                                              // no dog created
-
-            JtNetDogSettingData.GetInstance().Jt360Token = "";
             var dog = new Jt360DogNet();
             dog.SetProductID(25);
             dog.SetReLogin(true);

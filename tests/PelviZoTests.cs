@@ -88,7 +88,8 @@ namespace Tests
             Assert.Equal(-1, ZalvaNiaUser.GetStatus());
             Assert.Equal(ELockType.eActiveLock, ZalvaNiaUser.GetLockType());
             bool started = true;
-            Assert.Single(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eSenSe)));
+            JtNetDogSettingData.GetInstance().Jt360Token = "any";               // a stored token alone starts nothing
+            Assert.Single(ModalCloser.Run(() => started = ZalvaNiaUser.StartDog(25, ELockType.eJt360)));
             Assert.False(started);
 
             JtDogNetCreateFactorybase.SetNetDogCreateFactoryPtr(new JTDongleCLRInterFace.CClrDogFactory());
