@@ -194,7 +194,7 @@ namespace Tests
                     service.Dispose();                                             // the service down
                     Assert.Equal("操作失败！", HttpCilentManager.GetNodeInfo("token1", "25"));
                     Assert.Throws<WebException>(() => HttpCilentManager.DownLoadFile(dir.Path + @"\back\db.bak", "token1", "25"));
-                    HttpCilentManager.UpLoadFile(dir.File("db.bak"), "token1", "25");  // fails quietly
+                    Assert.Throws<WebException>(() => HttpCilentManager.UpLoadFile(dir.File("db.bak"), "token1", "25"));
                 }
                 finally
                 {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using JtWebDogNet;
@@ -81,7 +82,7 @@ namespace Tests
             PelviZoFixture.Restart();
             settings = JtNetDogSettingData.GetInstance();
             Assert.Equal("13800000000", settings.Jt360Account);
-            Assert.Equal("pass", DESEncrypt.Decrypt(settings.Jt360Password));
+            Assert.Equal("", settings.Jt360Password);                        // not kept
             Assert.NotEqual(Marker0, settings.Jt360KeepPassword);
             Assert.Equal("", settings.Jt360Token);
         }
@@ -139,6 +140,15 @@ namespace Tests
             PelviZoFixture.Restart();
             Assert.Equal("", JtNetDogSettingData.GetInstance().Jt360Token);
             Assert.Equal(Marker0, JtNetDogSettingData.GetInstance().Jt360AutoLogin);
+
+            using (var dlg = new JtLoginDlg())                                  // logged in, no status shown
+            {
+                dlg.SetProductCode("25");
+                dlg.SetToken("token");
+                Size size = dlg.Size;
+                Click(ModalCloser.Find<Button>(dlg, "#1298"));
+                Assert.Equal(size, dlg.Size);
+            }
         }
 
         [Fact]
@@ -195,6 +205,7 @@ namespace Tests
             server.Dispose();                                                   // the server down
             Assert.Equal("", JtOperate.Login("13800000000", "pw", "25"));
             Assert.Equal("err_param", JtOperate.GetNodeInfo("token", "25"));
+            Assert.Throws<WebException>(() => JtOperate.UpLoadFile(typeof(JtOperate).Assembly.Location, "token", "25"));
         }
     }
 }

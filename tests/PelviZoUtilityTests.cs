@@ -43,6 +43,11 @@ namespace Tests
                 Assert.True(root.RemoveChildNode(root.GetChildAsAttributeValue("name", "b")));
                 root.ClearAllChilds();
                 Assert.Empty(root.GetChildNodes());
+
+                var named = new XmlOperation();
+                named.GetRootNode("Named").AddChildNode("Item");
+                Assert.Empty(ModalCloser.Run(() => { named._Save(dir.File("n.xml")); back._ReadFile(dir.File("n.xml")); }));
+                Assert.Single(back.GetRootNode().GetChildNodes("Item"));
             }
         }
 

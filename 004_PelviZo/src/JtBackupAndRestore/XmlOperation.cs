@@ -84,6 +84,7 @@ namespace JtBackupAndRestore
             if (null == m_RootElem)
             {
                 m_RootElem = m_Doc.CreateElement(strRootName);
+                m_Doc.AppendChild(m_RootElem);
             }
             return new XmlOperationNode(m_Doc, m_RootElem);
         }

@@ -134,7 +134,7 @@ namespace JtWebDogNet
                 }
             }
             catch (Exception)
-            { }
+            { throw; }
             finally
             {
                 fileStream.Close();

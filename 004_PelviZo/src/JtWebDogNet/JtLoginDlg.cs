@@ -237,6 +237,7 @@ namespace JtWebDogNet
                 else
                 {
                     JtNetDogSettingData.GetInstance().Jt360KeepPassword = StringResources.Decoder.GetString(644);
+                    JtNetDogSettingData.GetInstance().Jt360Password = "";
                 }
                 if (checkAutoLogin.Checked)
                 {
@@ -347,7 +348,10 @@ namespace JtWebDogNet
                 Rectangle clientRectangle = textStatus.ClientRectangle;
                 int width = base.Size.Width;
                 int num = base.Size.Height - clientRectangle.Height - 10;
-                base.Size = new Size(width, num);
+                if (ClientSize.Height > textStatus.Top)     // only a form enlarged for the status
+                {
+                    base.Size = new Size(width, num);
+                }
             }
         }
 

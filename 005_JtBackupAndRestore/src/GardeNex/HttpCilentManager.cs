@@ -179,6 +179,7 @@ namespace GardeNex
             }
             catch (System.Exception)
             {
+                throw;
             }
             finally
             {
