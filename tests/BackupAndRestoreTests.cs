@@ -226,6 +226,9 @@ namespace Tests
                 Assert.StartsWith(appData, PrileRio.JtNetDogSettingData.GetXmlPath());
                 instance.SetValue(null, null);
                 Assert.Equal("saved-token", PrileRio.JtNetDogSettingData.GetInstance().Jt360Token);
+
+                File.WriteAllText(PrileRio.JtNetDogSettingData.GetIniPath().Replace('\\', '/'), "[JtWebSiteConfig]\n");  // no AppData
+                Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), PrileRio.JtNetDogSettingData.GetAppDataDir());
             }
             finally
             {

@@ -2,7 +2,8 @@
 // that stores uploaded files per account token and product (/api/storedb/Add), hands them back
 // (/api/storedb/Download) and tells what it holds (/api/storedb/GetStoreInfo). The client names
 // the service's own host, so it is reached as an HTTP proxy: it serves requests in proxy form
-// ("POST http://host/path") as well as plain ones, whatever the host.
+// ("POST http://host/path") as well as plain ones, whatever the host. Replies are
+// "{success:true,data<text>}", the data field last, as the client's AnalysisString reads them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,30 +66,30 @@ namespace Stubs
             string folder = Path.Combine(storage, Safe(token ?? ""), Safe(product ?? ""));
 
             if (string.IsNullOrEmpty(token))
-                Respond(stream, 401, "{success:false,data;,}");
+                Respond(stream, 401, "{success:false,data}");
             else if (url.AbsolutePath == "/api/storedb/Add")
             {
                 var file = ReadUpload(body, headers.TryGetValue("content-type", out string type) ? type : "");
-                if (file == null) { Respond(stream, 400, "{success:false,data;,}"); return; }
+                if (file == null) { Respond(stream, 400, "{success:false,data}"); return; }
                 Directory.CreateDirectory(folder);
                 File.WriteAllBytes(Path.Combine(folder, Safe(file.Item1)), file.Item2);
-                Respond(stream, 200, "{success:data stored,data" + file.Item1 + ";,}");
+                Respond(stream, 200, "{success:true,data" + file.Item1 + "}");
             }
             else if (url.AbsolutePath == "/api/storedb/Download")
             {
                 query.TryGetValue("filename", out string name);
                 string path = Path.Combine(folder, Safe(name ?? ""));
                 if (File.Exists(path)) Respond(stream, 200, File.ReadAllBytes(path), "application/octet-stream");
-                else Respond(stream, 404, "{success:false,data;,}");
+                else Respond(stream, 404, "{success:false,data}");
             }
             else if (url.AbsolutePath == "/api/storedb/GetStoreInfo")
             {
                 string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f).ToArray() : new string[0];
                 long bytes = files.Sum(f => new FileInfo(f).Length);
-                Respond(stream, 200, "{success:data stored,datafiles=" + files.Length + " bytes=" + bytes
-                    + " names=" + string.Join("|", files.Select(Path.GetFileName)) + ";,}");
+                Respond(stream, 200, "{success:true,datafiles=" + files.Length + " bytes=" + bytes
+                    + " names=" + string.Join("|", files.Select(Path.GetFileName)) + "}");
             }
-            else Respond(stream, 404, "{success:false,data;,}");
+            else Respond(stream, 404, "{success:false,data}");
         }
 
         // The file part of a multipart/form-data body: its file name and content.

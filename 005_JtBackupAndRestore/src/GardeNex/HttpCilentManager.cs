@@ -42,7 +42,7 @@ namespace GardeNex
             string strName, strText;//解析出内容
             AnalysisString(strData, out strName, out strText);
 
-            if (!strName.Contains("data"))
+            if (!strData.Contains("data"))
                 return "操作失败！";
 
             return strText;
@@ -56,7 +56,7 @@ namespace GardeNex
             strData = "";
             foreach (string str in strSplit)
             {
-                if (str.Contains("}")) continue;
+                if (str.Trim() == "}") continue;
 
                 if (str.Contains("success"))
                 {

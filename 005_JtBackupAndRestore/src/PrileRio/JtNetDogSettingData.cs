@@ -121,7 +121,8 @@ namespace PrileRio
         public static string GetAppDataDir()
         {
             var iniPath = GetIniPath();
-            return File.Exists(iniPath) ? ReadIniData("JtWebSiteConfig", "AppData", "", iniPath) : @"C:\Users\Administrators\AppData\Roaming";
+            var dir = File.Exists(iniPath) ? ReadIniData("JtWebSiteConfig", "AppData", "", iniPath) : "";
+            return dir.Length > 0 ? dir : Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         }
         /// <summary>
         /// 获取当前路径
