@@ -11,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// The restore selection dialog on a data folder made here, then the backup client against
-    /// the backup-service stand-in (reached as the HTTP proxy).
+    /// the backup-service stand-in (reached as the HTTP proxy, over TLS with its own certificate).
     /// </summary>
     static class BackupExample
     {
@@ -42,6 +42,7 @@ namespace Examples
             using (var service = new Stubs.BackupService(store))
             {
                 WebRequest.DefaultWebProxy = new WebProxy(service.Address, true);
+                ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, errors) => cert.GetCertHashString() == service.Certificate.GetCertHashString();
                 string settings = RestoreSettingXml.GetInstance().GetUserDataFilePath().Replace('\\', '/');
                 HttpCilentManager.UpLoadFile(settings, "demo-token", "25");
                 Console.WriteLine("service holds: " + HttpCilentManager.GetNodeInfo("demo-token", "25"));

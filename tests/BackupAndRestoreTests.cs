@@ -180,6 +180,8 @@ namespace Tests
                 try
                 {
                     File.WriteAllBytes(dir.File("db.bak"), Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray());
+                    Assert.Throws<WebException>(() => HttpCilentManager.UpLoadFile(dir.File("db.bak"), "token1", "25"));  // over TLS, not trusted
+                    ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, errors) => cert.GetCertHashString() == service.Certificate.GetCertHashString();
                     Assert.Equal("", HttpCilentManager.UpLoadFile(dir.File("db.bak"), "token1", "25"));
                     Assert.Equal("files=1 bytes=5000 names=db.bak", HttpCilentManager.GetNodeInfo("token1", "25"));
                     Assert.Equal("files=0 bytes=0 names=", HttpCilentManager.GetNodeInfo("token2", "25"));
@@ -199,6 +201,7 @@ namespace Tests
                 finally
                 {
                     WebRequest.DefaultWebProxy = proxy;
+                    ServicePointManager.ServerCertificateValidationCallback = null;
                     service.Dispose();
                 }
             }

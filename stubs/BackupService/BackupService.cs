@@ -4,12 +4,16 @@
 // the service's own host, so it is reached as an HTTP proxy: it serves requests in proxy form
 // ("POST http://host/path") as well as plain ones, whatever the host. Replies are
 // "{success:true,data<text>}", the data field last, as the client's AnalysisString reads them.
+// The client asks for https: a CONNECT through the proxy gets TLS with the test certificate
+// service.pfx (*.backupservice.example), which only a caller that trusts Certificate accepts.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 
@@ -20,11 +24,18 @@ namespace Stubs
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly string storage;
         public readonly string Address;
+        public readonly X509Certificate2 Certificate;
 
         public BackupService(string storageFolder)
         {
             storage = storageFolder;
             Directory.CreateDirectory(storage);
+            using (var pfx = typeof(BackupService).Assembly.GetManifestResourceStream("BackupService.service.pfx"))
+            using (var bytes = new MemoryStream())
+            {
+                pfx.CopyTo(bytes);
+                Certificate = new X509Certificate2(bytes.ToArray(), "");
+            }
             listener.Start();
             Address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             new Thread(Accept) { IsBackground = true }.Start();
@@ -41,11 +52,21 @@ namespace Stubs
             }
         }
 
-        void Serve(NetworkStream stream)
+        void Serve(Stream stream)
         {
             string head = ReadHead(stream);
             string[] lines = head.Split(new[] { "\r\n" }, StringSplitOptions.None);
             string[] request = lines[0].Split(' ');
+            if (request[0] == "CONNECT")
+            {
+                Write(stream, Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+                using (var tls = new SslStream(stream))
+                {
+                    tls.AuthenticateAsServer(Certificate);
+                    Serve(tls);
+                }
+                return;
+            }
             var headers = lines.Skip(1).Where(l => l.Contains(':'))
                 .ToDictionary(l => l.Substring(0, l.IndexOf(':')).Trim().ToLowerInvariant(), l => l.Substring(l.IndexOf(':') + 1).Trim());
             if (headers.TryGetValue("expect", out string expect) && expect.ToLowerInvariant() == "100-continue")
@@ -129,7 +150,7 @@ namespace Stubs
             return string.Concat(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) || c == '\\' ? '_' : c));
         }
 
-        static string ReadHead(NetworkStream stream)
+        static string ReadHead(Stream stream)
         {
             var head = new List<byte>();
             while (head.Count < 4 || !(head[head.Count - 4] == '\r' && head[head.Count - 3] == '\n' && head[head.Count - 2] == '\r' && head[head.Count - 1] == '\n'))
@@ -141,12 +162,12 @@ namespace Stubs
             return Encoding.ASCII.GetString(head.ToArray());
         }
 
-        static void Respond(NetworkStream stream, int status, string text)
+        static void Respond(Stream stream, int status, string text)
         {
             Respond(stream, status, Encoding.UTF8.GetBytes(text), "text/plain; charset=utf-8");
         }
 
-        static void Respond(NetworkStream stream, int status, byte[] body, string type)
+        static void Respond(Stream stream, int status, byte[] body, string type)
         {
             string reason = status == 200 ? "OK" : status == 401 ? "Unauthorized" : status == 404 ? "Not Found" : "Bad Request";
             Write(stream, Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: " + type
@@ -154,7 +175,7 @@ namespace Stubs
             Write(stream, body);
         }
 
-        static void Write(NetworkStream stream, byte[] data) { stream.Write(data, 0, data.Length); }
+        static void Write(Stream stream, byte[] data) { stream.Write(data, 0, data.Length); }
 
         public void Dispose() { listener.Stop(); }
     }

@@ -21,21 +21,21 @@ namespace GardeNex
         /// </summary>
         public static string UpLoadFile(string strFilePath, string strToken, string strProductCode)
         {
-            string strUrl = ("http://" + s_SoftId + ".backupservice.example/api/storedb/Add?auth=" + strToken) + "&productcode=" + strProductCode;
+            string strUrl = ("https://" + s_SoftId + ".backupservice.example/api/storedb/Add?auth=" + strToken) + "&productcode=" + strProductCode;
             UpLoadFile(strUrl, strFilePath);
             return "";
         }
         public static string DownLoadFile(string strFilePath, string strToken, string strProductCode)
         {
             string strName = strFilePath.Substring(strFilePath.LastIndexOf(@"\", StringComparison.Ordinal) + 1);
-            string strUrl = ("http://" + s_SoftId + ".backupservice.example/api/storedb/Download?auth=" + strToken) + "&productcode=" + strProductCode + "&filename=" + strName;
+            string strUrl = ("https://" + s_SoftId + ".backupservice.example/api/storedb/Download?auth=" + strToken) + "&productcode=" + strProductCode + "&filename=" + strName;
             DownLoadFile(strUrl, strFilePath);
             return "";
         }
         public static string GetNodeInfo(string strToken, string strProductCode)
         {
             if (string.IsNullOrEmpty(strToken)) return "";
-            string strData = InvokeWebapi_HttpWebRequest("http://" + s_SoftId
+            string strData = InvokeWebapi_HttpWebRequest("https://" + s_SoftId
                     + ".backupservice.example/api/storedb/GetStoreInfo?auth=" + strToken + "&productcode="+ strProductCode, "POST");
             if (string.IsNullOrEmpty(strData)) return "操作失败！";
 
