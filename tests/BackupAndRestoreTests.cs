@@ -196,6 +196,7 @@ namespace Tests
                     service.Dispose();                                             // the service down
                     Assert.Equal("操作失败！", HttpCilentManager.GetNodeInfo("token1", "25"));
                     Assert.Throws<WebException>(() => HttpCilentManager.DownLoadFile(dir.Path + @"\back\db.bak", "token1", "25"));
+                    Assert.Equal(File.ReadAllBytes(dir.File("db.bak")), File.ReadAllBytes(dir.File("back/db.bak")));   // kept
                     Assert.Throws<WebException>(() => HttpCilentManager.UpLoadFile(dir.File("db.bak"), "token1", "25"));
                 }
                 finally

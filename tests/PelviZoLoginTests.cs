@@ -197,7 +197,9 @@ namespace Tests
                 string upload = server.TakeRequests().Single();
                 Assert.StartsWith("POST /PprdDog/UploadFile?token=token&productCode=25", upload);
                 Assert.Contains("bytes=", upload);
+                File.WriteAllText(dir.File("down.txt"), "kept");
                 var refused = Assert.Throws<WebException>(() => JtOperate.DownLoadFile(dir.Path + @"\down.txt", "token", "25"));
+                Assert.Equal("kept", File.ReadAllText(dir.File("down.txt")));
                 Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)refused.Response).StatusCode);
                 Assert.Contains("fileName=down.txt", server.TakeRequests().Single());
             }

@@ -148,10 +148,10 @@ namespace JtWebDogNet
             {
                 try
                 {
-                    FileStream newFile
-                        = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);
                     HttpWebRequest Myrq = WebRequest.Create(url) as HttpWebRequest;
                     HttpWebResponse myrp = Myrq.GetResponse() as HttpWebResponse;
+                    FileStream newFile
+                        = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);
 
                     Stream st = myrp.GetResponseStream();
 

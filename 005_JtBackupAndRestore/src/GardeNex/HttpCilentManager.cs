@@ -191,8 +191,8 @@ namespace GardeNex
         {
             try
             {
-                FileStream fs = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);//构建一个文件输出流
                 Stream responseStream = (((HttpWebRequest)WebRequest.Create(url)).GetResponse() as HttpWebResponse).GetResponseStream();//构建一个 HTTP 请求
+                FileStream fs = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);//构建一个文件输出流
                 byte[] buffer = new byte[1024];
                 int totalSize = 0;
 
