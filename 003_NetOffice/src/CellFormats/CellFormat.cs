@@ -261,7 +261,7 @@ namespace CellFormats
         {
             // Field order here must match the index order read in ParseSettings.
             return string.Format(string.Format(
-                "{0}-{1}-{2}-{3}",
+                "{0}-{1}-{2}-{3}-",
                 DataFormat, Font,
                 (int)VerticalAlignment, (int)Alignment
                 ) + string.Format(

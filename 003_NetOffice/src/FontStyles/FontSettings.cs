@@ -45,8 +45,8 @@ namespace FontStyles
             if( k.Length != 15 ) { return; } // ペーストされた文章がおかしい
             FontName = k[0];
             FontHeight = Convert.ToDouble( k[1] );
-            Color = Convert.ToInt16( k[1] );
-            IsBold = Convert.ToBoolean( k[1] );
+            Color = Convert.ToInt16( k[2] );
+            IsBold = Convert.ToBoolean( k[3] );
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -479,9 +479,9 @@ namespace WorkbookStyling
                         cellRange.Sheet));
                 }
             }
-            // Afterwards only the last border group created is selected, so later edits reach just
-            // that group and not every border group.
-            selectedIndexes.Add(styleGroups.Count - 1);
+            // Afterwards every border group created is selected, so later edits reach the whole
+            // range.
+            selectedIndexes.AddRange(borderTable.Values);
         }
         #endregion
     }
