@@ -118,6 +118,10 @@ namespace Tests
                 Assert.True(Module1.GetSheetName_ByNumber(excel, 0, buffer.chars));
                 Assert.Equal("第一页", new string(buffer.chars));          // longer than 2 characters
                 Assert.False(Module1.GetSheetName_ByNumber(excel, 5, buffer.chars));  // no such sheet
+                Func<long> rssKb = () => long.Parse(File.ReadAllLines("/proc/self/status").First(l => l.StartsWith("VmRSS:")).Split(' ', '\t').Last(p => p.Length > 0 && char.IsDigit(p[0])));
+                long rss = rssKb();
+                for (int i = 0; i < 300000; i++) Module1.GetSheetName_ByNumber(excel, 0, buffer.chars);
+                Assert.InRange(rssKb() - rss, long.MinValue, 4096);             // its native buffers are freed
                 char* cell = Module1.GetText(excel, 0, 0);
                 Assert.Equal("名称", new string(cell));
                 Module1.Freetchar(cell);

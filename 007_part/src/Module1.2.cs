@@ -42,7 +42,9 @@ internal partial class Module1
     internal static unsafe char *StringToWide(string str)
     {
         IntPtr ansi = Marshal.StringToHGlobalAnsi(str);
-        return AnsiToWide((sbyte *)ansi.ToPointer());
+        char *wide = AnsiToWide((sbyte *)ansi.ToPointer());
+        Marshal.FreeHGlobal(ansi);
+        return wide;
     }
 
     /// <summary>
@@ -128,6 +130,7 @@ internal partial class Module1
         if (pStr != null)
         {
             CopyToPathBuffer((WidePathBuffer*)strSheetName, pStr);
+            DeleteArray(pStr);
         }
 
         return result;
