@@ -1,8 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using JtWebDogNet;
