@@ -342,6 +342,7 @@ namespace Tests
                 Assert.Equal("a", excel.GetText(1, 0));
                 excel.Delete(3);
                 Assert.Equal("", excel.GetText(3, 0));
+                excel.Delete(40);                            // no such row: nothing to delete
                 excel.Save(dir.File("c.xls"));
 
                 ISheet sheet = Read(dir.File("c.xls")).GetSheetAt(0);
@@ -381,10 +382,21 @@ namespace Tests
                 excel.SetRange(1, 1, 4, 4);
                 excel.InsertPicture(SavePicture(dir.File("p.png"), 30, 20));
                 excel.Save(dir.File("p.xls"));
-                var pictures = Read(dir.File("p.xls")).GetAllPictures();
+                HSSFWorkbook wb = Read(dir.File("p.xls"));
+                var pictures = wb.GetAllPictures();
                 Assert.Single(pictures);
                 Assert.Equal("png", ((HSSFPictureData)pictures[0]).SuggestFileExtension());
+                var anchor = (HSSFClientAnchor)((HSSFPatriarch)wb.GetSheetAt(0).DrawingPatriarch).Children[0].Anchor;
+                Assert.Equal(new[] { 1, 1, 4, 4, 0, 0 }, new[] { anchor.Col1, anchor.Row1, anchor.Col2, anchor.Row2, anchor.Dx2, anchor.Dy2 });
             }
+        }
+
+        [Fact]
+        public void ClipboardTableKeepsEmptyCellsInTheirColumns()
+        {
+            System.Windows.Forms.Clipboard.SetText("\tb\tc\r\nd\t\tf\r\ng\r\n");
+            string[,] table = ClipboardTable.ClipboardReader.ReadClipboard();
+            Assert.Equal(new[,] { { "", "b", "c" }, { "d", "", "f" }, { "g", "", "" } }, table);
         }
     }
 }

@@ -17,25 +17,22 @@ namespace ClipboardTable
                 // table.
                 if (string.IsNullOrEmpty(p)) { return null; }
 
-                // Trim drops leading and trailing whitespace from the whole block, including a
-                // trailing newline that would otherwise add an empty last row.
-                string[] s = p.Trim().Split('\n'); // Enter区切り取得
+                // Only the line breaks at the end of the block are dropped: a trailing newline
+                // would otherwise add an empty last row, and tabs of empty edge cells stay.
+                string[] s = p.TrimEnd('\r', '\n').Split('\n'); // Enter区切り取得
                 string[] k = CleanLine(s[0]).Split('\t'); // 1行目のタブ区切りを全て取る
 
                 // The width comes from the first row alone. Extra fields in later rows are
-                // ignored.
+                // ignored, and a row with fewer fields gets empty cells at its end.
                 int e, b;
                 e = s.Length; b = k.Length; // 縦と横のセルの大きさ取得
                 string[,] T = new string[e, b];
                 for (int i = 0; i < e; i++)
                 {
-                    // If a later row has fewer fields than the first, o[j] throws
-                    // IndexOutOfRangeException. That is a SystemException, so the whole read
-                    // returns null.
                     string[] o = CleanLine(s[i]).Split('\t');
                     for (int j = 0; j < b; j++)
                     {
-                        T[i, j] = o[j];
+                        T[i, j] = j < o.Length ? o[j] : "";
                     }
                 }
                 return T;
@@ -46,7 +43,7 @@ namespace ClipboardTable
             }
         }
 
-        // 改行を除き、連続するタブをひとつにまとめる
+        // 改行を除く。連続するタブはその間の空のセルとして残す
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string CleanLine(string m)
         {
@@ -55,8 +52,8 @@ namespace ClipboardTable
             int i;
             char c;
 
-            // Runs of tabs collapse into one, so an empty cell between two tabs vanishes and the
-            // later values shift left. For example, "a\t\tb" becomes "a\tb".
+            // Every tab is kept, so an empty cell between two tabs stays in its column. For
+            // example, "a\t\tb" gives "a", "" and "b".
             flag = false; tmp = "";
 
             for (i = 0; i < m.Length; i++)
@@ -65,7 +62,6 @@ namespace ClipboardTable
                 if (c == '\r') { continue; }
                 if (c == '\t')
                 {
-                    if (flag) { continue; }
                     flag = true;
                 }
                 else

@@ -12,13 +12,13 @@ namespace ImageUtilities
         {
             yrKxynmbi9gAnvw3gP.ImageKind s
                 = yrKxynmbi9gAnvw3gP.ImageKind.JPEG;
-            // Any format not listed here is reported as JPEG.
+            // Any format not listed here is reported as JPEG, as is Exif, which is JPEG data.
             if (System.Drawing.Imaging.ImageFormat.Bmp.Equals(format))
                 s = yrKxynmbi9gAnvw3gP.ImageKind.BMP;
             else if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format))
                 s = yrKxynmbi9gAnvw3gP.ImageKind.EMF;
             else if (System.Drawing.Imaging.ImageFormat.Exif.Equals(format))
-                s = yrKxynmbi9gAnvw3gP.ImageKind.WMF;
+                s = yrKxynmbi9gAnvw3gP.ImageKind.JPEG;
             else if (System.Drawing.Imaging.ImageFormat.Gif.Equals(format))
                 s = yrKxynmbi9gAnvw3gP.ImageKind.GIF;
             else if (System.Drawing.Imaging.ImageFormat.Icon.Equals(format))

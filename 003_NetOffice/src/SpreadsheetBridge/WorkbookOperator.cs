@@ -64,8 +64,7 @@ namespace SpreadsheetBridge
             //如果加载了给定路径且文件路径可用
             if (filePath != null && System.IO.File.Exists(filePath))
             {
-                bDo = true;
-                Load(filePath);//加载给定Excel文件
+                bDo = Load(filePath);//加载给定Excel文件，加载失败则如下创建新工作簿
             }
             if (bDo)
             {
@@ -173,7 +172,9 @@ namespace SpreadsheetBridge
         /// <param name="row">行标</param>
         public void Delete(int row)
         {
-            CurrentSheet.RemoveRow(CurrentSheet.GetRow(row));//删除某行
+            IRow dataRow = CurrentSheet.GetRow(row);
+            if (dataRow != null)//没有该行则无需删除
+                CurrentSheet.RemoveRow(dataRow);//删除某行
         }
         /// <summary>
         /// 设置当前使用的工作簿为post=工作簿下标的工作簿
@@ -504,7 +505,8 @@ namespace SpreadsheetBridge
             }
             catch (Exception e)
             {
-
+                // A region that overlaps an existing merge is refused; the user is told, as Load does.
+                System.Windows.Forms.MessageBox.Show(e.Message);
             }
         }
 
@@ -979,7 +981,7 @@ namespace SpreadsheetBridge
             int pIndex = m_workBook.AddPicture(bytes, (PictureType)pictureType);
 
             //获取整个工作簿的图像对象
-            IDrawing patriarch = m_sheet.CreateDrawingPatriarch();
+            IDrawing patriarch = CurrentSheet.CreateDrawingPatriarch();
 
             //创建锚点
             IClientAnchor anchor = null;
@@ -994,7 +996,9 @@ namespace SpreadsheetBridge
             IPicture pic = patriarch.CreatePicture(anchor, pIndex);
 
             //图片缩放  说明：按Excel图片位置创建图片，自动缩放到指点位置（如果图片比指定位置大则缩小图片大小，反之放大图片大小）
-            if (pic != null)
+            // Only a selection of one row or one column gives an anchor with no area; the picture
+            // then takes its own size.
+            if (pic != null && (m_pos.FirstColumn == m_pos.LastColumn || m_pos.FirstRow == m_pos.LastRow))
                 pic.Resize();//重意设置图片大小
         }
 

@@ -178,14 +178,14 @@ namespace WordReport
 		/// <returns></returns>
 		private ImageKind GetImageKind(System.Drawing.Imaging.ImageFormat format)
 		{
-			// JPEG is the fallback for any format not listed; Exif is mapped to WMF.
+			// JPEG is the fallback for any format not listed; Exif is JPEG data.
 			ImageKind kind = ImageKind.JPEG;
 			if (System.Drawing.Imaging.ImageFormat.Bmp.Equals(format))
 				kind = ImageKind.BMP;
 			else if (System.Drawing.Imaging.ImageFormat.Emf.Equals(format))
 				kind = ImageKind.EMF;
 			else if (System.Drawing.Imaging.ImageFormat.Exif.Equals(format))
-				kind = ImageKind.WMF;
+				kind = ImageKind.JPEG;
 			else if (System.Drawing.Imaging.ImageFormat.Gif.Equals(format))
 				kind = ImageKind.GIF;
 			else if (System.Drawing.Imaging.ImageFormat.Icon.Equals(format))
@@ -216,6 +216,7 @@ namespace WordReport
 					var bitmap = new System.Drawing.Bitmap(image);
 
 					bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
+					bitmap.Dispose();
 
 					bytes = new byte[ms.Length];
 
@@ -258,6 +259,7 @@ namespace WordReport
 				System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(cimg);
 				g.FillRectangle(System.Drawing.Brushes.White, 0, 0, imgWidth, imgHeight);
 				newimagebyte = ToBmpBytes(cimg);
+				g.Dispose(); cimg.Dispose();
 				imageKind = ImageKind.BMP;
 			}
 			// Scales down only when a positive width is given and the image is wider, keeping the
@@ -275,7 +277,7 @@ namespace WordReport
 			if (newimagebyte != null) { id = document.AddPictureData(newimagebyte, (int)imageKind); }
 			else
 			{
-				id = document.AddPictureData(new NPOI.Util.FileInputStream(System.IO.File.OpenRead(fileName)), (int)imageKind);
+				using (FileStream fs = System.IO.File.OpenRead(fileName)) id = document.AddPictureData(new NPOI.Util.FileInputStream(fs), (int)imageKind);
 			}
 
 			// The next picture number of this kind becomes the drawing's docPr id, which keeps ids
@@ -446,12 +448,12 @@ namespace WordReport
 				if (rowIndex == fromRow)
 				{
 					// The first merged cell is set with RESTART merge value
-					cell.GetCTTc().AddNewTcPr().AddNewVMerge().val = ST_Merge.restart;
+					tcPr.tcPr.AddNewVMerge().val = ST_Merge.restart;
 				}
 				else
 				{
 					// Cells which join (merge) the first one, are set with CONTINUE
-					cell.GetCTTc().AddNewTcPr().AddNewVMerge().val = ST_Merge.@continue;
+					tcPr.tcPr.AddNewVMerge().val = ST_Merge.@continue;
 				}
 			}
 		}
