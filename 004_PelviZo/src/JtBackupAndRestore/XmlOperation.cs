@@ -62,10 +62,12 @@ namespace JtBackupAndRestore
                 XmlWriterSettings writerSet = new XmlWriterSettings();
                 writerSet.Encoding = new System.Text.UTF8Encoding(false);  // 添加以解决无byte-order-mask的问题
                 writerSet.Indent = true;
-                XmlWriter writer = XmlWriter.Create(strFilePath, writerSet);
-                m_Doc.Save(writer);
-                writer.Flush();
-                writer.Close();
+                using (XmlWriter writer = XmlWriter.Create(strFilePath, writerSet))  // 写入失败时也关闭文件
+                {
+                    m_Doc.Save(writer);
+                    writer.Flush();
+                    writer.Close();
+                }
             }
             catch (System.Exception ex)
             {

@@ -74,7 +74,7 @@ namespace JtBackupAndRestore
             {
                 foreach (XmlNode node in childNodes)
                 {
-                    listRet.Add(new XmlOperationNode(m_Doc, node as XmlElement));
+                    if (node is XmlElement) listRet.Add(new XmlOperationNode(m_Doc, node as XmlElement));  // 注释、文本不是子节点
                 }
             }
             return listRet;
@@ -120,6 +120,7 @@ namespace JtBackupAndRestore
             foreach (XmlNode childNode in childNodes)
             {
                 XmlElement elem = childNode as XmlElement;
+                if (null == elem) continue;  // 注释、文本不是子节点
                 string strValue = elem.GetAttribute(strAttrName);
                 if (strValue.CompareTo(strAttrValue) == 0)
                     return new XmlOperationNode(m_Doc, elem);

@@ -281,6 +281,7 @@ namespace JtWebDogNet
             dlg.ShowDialog();
             Boolean bDly360WebUsed = dlg.GetHasUse360Node();
             strToken = dlg.GetToken();
+            dlg.Dispose();
 
             if (strToken.Length <= 0)
             {
@@ -323,6 +324,7 @@ namespace JtWebDogNet
             }
             catch (Exception)
             {
+                return false;
             }
             return true;
         }

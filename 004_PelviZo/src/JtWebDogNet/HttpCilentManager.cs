@@ -134,7 +134,7 @@ namespace JtWebDogNet
                 }
             }
             catch (Exception)
-            { throw; }
+            { httpReq.Abort(); throw; } // 释放请求及其连接
             finally
             {
                 fileStream.Close();
@@ -149,24 +149,26 @@ namespace JtWebDogNet
                 try
                 {
                     HttpWebRequest Myrq = WebRequest.Create(url) as HttpWebRequest;
-                    HttpWebResponse myrp = Myrq.GetResponse() as HttpWebResponse;
-                    FileStream newFile
-                        = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);
-
-                    Stream st = myrp.GetResponseStream();
-
-                    int bytSize = 1024;
-                    byte[] bytes = new byte[bytSize];
-                    int downsized = 0;
-                    int osize = st.Read(bytes, 0, bytes.Length);
-                    while (osize > 0)
+                    // The reply and the file are closed also when the reading fails.
+                    using (HttpWebResponse myrp = Myrq.GetResponse() as HttpWebResponse)
+                    using (FileStream newFile
+                        = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write))
                     {
-                        downsized += osize;
-                        newFile.Write(bytes, 0, osize);
-                        osize = st.Read(bytes, 0, bytes.Length);
+                        Stream st = myrp.GetResponseStream();
+
+                        int bytSize = 1024;
+                        byte[] bytes = new byte[bytSize];
+                        int downsized = 0;
+                        int osize = st.Read(bytes, 0, bytes.Length);
+                        while (osize > 0)
+                        {
+                            downsized += osize;
+                            newFile.Write(bytes, 0, osize);
+                            osize = st.Read(bytes, 0, bytes.Length);
+                        }
+                        newFile.Close();
+                        st.Close();
                     }
-                    newFile.Close();
-                    st.Close();
                 }
                 catch (Exception ex)
                 {
