@@ -175,6 +175,8 @@ namespace Tests
             IWebProxy proxy = WebRequest.DefaultWebProxy;
             using (var dir = new TempDir())
             {
+                Assert.ThrowsAny<Exception>(() => HttpCilentManager.DownLoadFile(BrokenReply.Serve(), dir.File("cut.bak")));
+                File.WriteAllText(dir.File("cut.bak"), "again");                   // closed after the reply broke off
                 var service = new Stubs.BackupService(dir.File("store"));
                 WebRequest.DefaultWebProxy = new WebProxy(service.Address, true);
                 try

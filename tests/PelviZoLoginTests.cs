@@ -202,21 +202,8 @@ namespace Tests
                 Assert.Equal("kept", File.ReadAllText(dir.File("down.txt")));
                 Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)refused.Response).StatusCode);
                 Assert.Contains("fileName=down.txt", server.TakeRequests().Single());
-
-                var cut = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);   // a reply whose body breaks off
-                cut.Start();
-                cut.BeginAcceptTcpClient(ar =>
-                {
-                    using (var client = cut.EndAcceptTcpClient(ar))
-                    {
-                        client.GetStream().Read(new byte[4096], 0, 4096);
-                        byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n4\r\npart\r\nzz\r\n");
-                        client.GetStream().Write(reply, 0, reply.Length);
-                    }
-                }, null);
-                Assert.ThrowsAny<Exception>(() => HttpCilentManager.DownLoadFile("http://127.0.0.1:" + ((IPEndPoint)cut.LocalEndpoint).Port + "/", dir.File("down.txt")));
-                cut.Stop();
-                File.WriteAllText(dir.File("down.txt"), "again");                  // the file was closed
+                Assert.ThrowsAny<Exception>(() => HttpCilentManager.DownLoadFile(BrokenReply.Serve(), dir.File("down.txt")));
+                File.WriteAllText(dir.File("down.txt"), "again");                  // closed after the reply broke off
             }
 
             server.Dispose();                                                   // the server down

@@ -191,21 +191,24 @@ namespace GardeNex
         {
             try
             {
-                Stream responseStream = (((HttpWebRequest)WebRequest.Create(url)).GetResponse() as HttpWebResponse).GetResponseStream();//构建一个 HTTP 请求
-                FileStream fs = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write);//构建一个文件输出流
-                byte[] buffer = new byte[1024];
-                int totalSize = 0;
-
-                int dwReadSize = responseStream.Read(buffer, 0, buffer.Length);
-                while (dwReadSize > 0)
+                // The reply and the file are closed also when the reading fails.
+                using (WebResponse response = ((HttpWebRequest)WebRequest.Create(url)).GetResponse())//构建一个 HTTP 请求
+                using (FileStream fs = new FileStream(fileFullPathName, FileMode.Create, FileAccess.Write))//构建一个文件输出流
                 {
-                    totalSize = totalSize + dwReadSize;
-                    fs.Write(buffer, 0, dwReadSize);
-                    dwReadSize = responseStream.Read(buffer, 0, buffer.Length);
-                }
-                fs.Close();
-                responseStream.Close();
+                    Stream responseStream = response.GetResponseStream();
+                    byte[] buffer = new byte[1024];
+                    int totalSize = 0;
 
+                    int dwReadSize = responseStream.Read(buffer, 0, buffer.Length);
+                    while (dwReadSize > 0)
+                    {
+                        totalSize = totalSize + dwReadSize;
+                        fs.Write(buffer, 0, dwReadSize);
+                        dwReadSize = responseStream.Read(buffer, 0, buffer.Length);
+                    }
+                    fs.Close();
+                    responseStream.Close();
+                }
             }
             catch (System.Exception e)
             {

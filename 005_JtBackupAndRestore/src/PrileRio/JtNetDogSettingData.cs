@@ -21,9 +21,9 @@ namespace PrileRio
         {
             if (m_instance == null)
             {
-                Load();
                 lock (m_lockObject)
                 {
+                    if (m_instance == null) Load();
                     if (m_instance == null)
                     {
                         m_instance = new JtNetDogSettingData();
@@ -103,7 +103,7 @@ namespace PrileRio
                 }
                 return temp.ToString();
             }
-            return String.Empty;
+            return NoText;
         }
         public static string GetIniPath()
         {
